@@ -1,0 +1,18 @@
+namespace ICSharpCode.SharpZipLib.Checksums
+{
+    /// <summary>
+    /// Interface for checksum calculators
+    /// </summary>
+    public interface IChecksum
+    {
+        long Value { get; }
+
+        void Reset();
+
+        void Update(int value);
+
+        void Update(byte[] buffer);
+
+        void Update(byte[] buffer, int offset, int count);
+    }
+}

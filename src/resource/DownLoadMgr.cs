@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace resource
+{
+    public delegate void ItemLoadedCallback(DownloadItem item);
+}
