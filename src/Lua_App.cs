@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SLua;
-using QcFrame.Core;
 
 /// <summary>
 /// SLua binding that publishes App's static methods and properties to Lua under the name "App".

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using SLua;
-using QcFrame.Core;
 
 
 /// <summary>

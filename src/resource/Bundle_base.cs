@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Framework3;
 using mygui2;
-using mygui;
-using DataTable;
-using static resloader;
 using Object = UnityEngine.Object;
 
 namespace resource
