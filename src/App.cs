@@ -164,6 +164,7 @@ public static class App
         FrameTime.StartFrame(Application.targetFrameRate);
         AppTime.Update();
         Task.UpdateAll((int)(Time.time * 1000));
+        Spark.Tweening.TweenManager.Update(Time.deltaTime, Time.unscaledDeltaTime);
         UpdateConfig();
     }
 

@@ -1,4 +1,5 @@
 using SLua;
+using Spark;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -72,11 +73,13 @@ public static class BaseAppLoader
             }
         }
 
-        // The texture quality only follows the fallback when a non-empty list was actually read.
+        // The texture quality only follows the fallback when a non-empty list was actually read,
+        // and is stored in App.config so FileList.SetQuality asks for the list that was read.
         // Otherwise the configured value is kept.
         if (file_dict != null && file_dict.Count > 0)
         {
             tex_quality = fl_quality;
+            App.config.tex_quality = tex_quality;
             Log.LogGameState("load local filelist, fname:{0}, count:{1}, tex_quality:{2}", fname, file_dict.Count, tex_quality);
         }
 
@@ -334,7 +337,7 @@ public static class BaseAppLoader
             BaseMM.big_loading.SetErrorTitle("parse filelist failed! has_error:" + flist.HasError + ", count:" + flist.Count);
             // The failed list is marked dirty so that the next start downloads it again instead of
             // reusing the cached one.
-            SetFileListDirty("share_res");
+            SetFileListDirty(share_dir);
             yield break;
         }
         flist.Remove("share_data/plugins/GameBase.dll.gz");

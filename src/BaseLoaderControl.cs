@@ -2,6 +2,7 @@ using System.Collections;
 using System;
 using UnityEngine;
 using SLua;
+using resource;
 
 [CustomLuaClass]
 public class BaseLoaderControl

@@ -331,6 +331,7 @@ public class GameLoaderControl
 
     IEnumerator LoadConfig()
     {
+        LocalConfig.Load();
         MyPlayerPrefs.Load(Path.Combine(App.GetPersistentPath(), "prefs.ini"));
         if (LocalConfig.use_local_res_url)
         {

@@ -61,7 +61,7 @@ public class Lua_UnityAdManager : LuaObject
 			LuaDelegation.checkDelegate(l, 4, out onSuc);
 			Action onSkip;
 			LuaDelegation.checkDelegate(l, 5, out onSkip);
-			self.Show(zoneID, onFail, onSuc, onSkip);
+			self.Show(zoneID, onSuc, onFail, onSkip);
 			pushValue(l, true);
 			return 1;
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using SLua;
+using Spark;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -80,11 +81,7 @@ public class UnityAdManager
 
     public void ShowBannerWhenReady(string banner, int bannerPosition)
     {
-        // The banner poll starts only if the banner is already ready at call time.
-        if (IsReady(banner))
-        {
-            SparkHelper.StartCoroutine(CheckBanner(banner, bannerPosition));
-        }
+        SparkHelper.StartCoroutine(CheckBanner(banner, bannerPosition));
     }
 
     /// <summary>

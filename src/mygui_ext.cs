@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using resource;
+using Spark;
 using UnityEngine.UI;
 
 using Object = UnityEngine.Object;

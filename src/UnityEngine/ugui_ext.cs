@@ -42,6 +42,11 @@ namespace UnityEngine
 			return	cp;
 		}
 
+		public static	T			GetOrCreateComponent<T>(this GameObject go)		where T : Component
+		{
+			return	GetOrCreateComponent(go, typeof(T)) as T;
+		}
+
 		/// <summary>
 		/// Transform.Find also accepts a "a/b" path below this object. A missing child is created
 		/// with a RectTransform, then the component is ensured on it.

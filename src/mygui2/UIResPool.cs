@@ -377,7 +377,7 @@ namespace	mygui2
 			go.GetComponentsInChildren<Component>(true, s_comp_list);
 			foreach(var comp in s_comp_list)
 			{
-				var data	=	comp as IData;
+				var data	=	comp as IResourceOwner;
 				if(data != null)
 					data.LoadResource(instance);
 			}

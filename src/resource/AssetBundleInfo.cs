@@ -55,7 +55,7 @@ namespace resource
 					UnityEngine.Object item = _obj_arr[i];
 					if (item != null)
 					{
-						sb.AppendFormat("{0}[1]:{2}\n", prefix, i, item.name);
+						sb.AppendFormat("{0}[{1}]:{2}\n", prefix, i, item.name);
 					}
 				}
 			}
@@ -65,7 +65,7 @@ namespace resource
 				{
 					if (kv.Value != null)
 					{
-						sb.AppendFormat("{0}[1]:{2}\n", prefix, kv.Key, kv.Value.name);
+						sb.AppendFormat("{0}[{1}]:{2}\n", prefix, kv.Key, kv.Value.name);
 					}
 				}
 			}

@@ -137,7 +137,7 @@ namespace resource
         {
             sb.AppendFormat("{0}DownloadItem", sp);
             if (_info != null) sb.AppendFormat(", rel_pathname:{0}", _info.rel_pathname);
-            if (_cfg != null) sb.AppendFormat(", is_ab:{0}, async:{1}{2}", _cfg.is_ab, _cfg.load_file_sync ? 0 : 1, _cfg.load_ab_async ? 1 : 0,
+            if (_cfg != null) sb.AppendFormat(", is_ab:{0}, async:{1}{2}{3}", _cfg.is_ab, _cfg.load_file_sync ? 0 : 1, _cfg.load_ab_async ? 1 : 0,
                 _cfg.preload==null? 0: 1);
             sb.AppendFormat(", is_done:{0}", _is_done);
             if (_is_done) sb.AppendFormat(", time_load:{0}", _frame_loaded - _frame_create);

@@ -97,6 +97,8 @@ namespace resource
         public void SetData(int idx, LightmapDataBehaviour bhv)
         {
             LightmapData data = new LightmapData();
+            data.lightmapColor = bhv.lightmapColor;
+            data.lightmapDir = bhv.lightmapDir;
             SetData(idx, data);
         }
 

@@ -11,7 +11,7 @@ namespace    UnityEngine.UI
     /// </summary>
     [AddComponentMenu("UI/Extend/Sprite List"),ExecuteInEditMode]
     [SLua.CustomLuaClassAttribute]
-    public class SpriteList : MaskableGraphic, IResourceOwner, IPropertiesOwner
+    public class SpriteList : MaskableGraphic, IResourceOwner, IPropertiesOwner, IExtraResourceOwner
     {
         public  Sprite[] sprite_arr;
         List<Sprite> _sprite_list;
@@ -60,13 +60,13 @@ namespace    UnityEngine.UI
             var arr	=	new List<int>();
             var len	=	0;
             // Digits come out least significant first and are read back in reverse. For example,
-            // 305 is stored as 5,0,3 and loaded as 3,0,5.
-            while(num > 0)
+            // 305 is stored as 5,0,3 and loaded as 3,0,5. 0 still gives one digit.
+            do
             {
                 arr.Add(num % 10);
                 num	/=	10;
                 len++;
-            }
+            } while(num > 0);
             for(int i = len - 1; i >= 0; i--)
             {
                 list.Add(Spark.Assets.LoadSprite(_atlas, _prefix + arr[i]));
@@ -161,6 +161,12 @@ namespace    UnityEngine.UI
         }
         public void	LoadResource(IResourceLoader loader)
         {
+        }
+        // The sprites are loaded at run time, so a copy of the object keeps them referenced.
+        public void	CollectExtraResources(List<object> list)
+        {
+            if(this._sprite_list != null)
+                list.AddRange(this._sprite_list);
         }
         public void	SaveProperties(Dictionary<string, object> ht)
         {

@@ -1,0 +1,228 @@
+// Stand-in for Unity (UI part, Canvas/CanvasRenderer/RectTransformUtility): not the engine; enough for the client's scripts to run.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    [RequireComponent(typeof(RectTransform))]
+    public sealed partial class Canvas : Behaviour
+    {
+        private static Material s_DefaultMaterial;
+
+        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
+        public Camera worldCamera;
+        public float scaleFactor = 1f;
+        public float referencePixelsPerUnit = 100f;
+        public bool pixelPerfect;
+        public float planeDistance = 100f;
+        public bool overrideSorting;
+        public bool overridePixelPerfect;
+        public int sortingOrder;
+        public int sortingLayerID;
+        public string sortingLayerName = "Default";
+
+        public bool isRootCanvas { get { var p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
+
+        public Canvas rootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                {
+                    var c = t.GetComponent<Canvas>();
+                    if (c != null) root = c;
+                }
+                return root;
+            }
+        }
+
+        public Rect pixelRect
+        {
+            get
+            {
+                if (renderMode == RenderMode.ScreenSpaceCamera && worldCamera != null) return worldCamera.pixelRect;
+                return new Rect(0, 0, Screen.width, Screen.height);
+            }
+        }
+
+        public static Material GetDefaultCanvasMaterial()
+        {
+            if (s_DefaultMaterial == null) s_DefaultMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
+            return s_DefaultMaterial;
+        }
+    }
+
+    public sealed partial class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return blocksRaycasts; }
+    }
+
+    public sealed partial class CanvasRenderer : Component
+    {
+        private Color m_Color = Color.white;
+        private Mesh m_Mesh;
+        private Material[] m_Materials = new Material[0];
+        private Texture m_Texture;
+        public bool cull;
+        public bool hasMoved;
+        public bool cullTransparentMesh;
+
+        public void SetColor(Color color) { m_Color = color; }
+        public Color GetColor() { return m_Color; }
+        public void SetAlpha(float alpha) { m_Color.a = alpha; }
+        public float GetAlpha() { return m_Color.a; }
+
+        public float GetInheritedAlpha()
+        {
+            float a = m_Color.a;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                bool stop = false;
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.enabled) continue;
+                    a *= g.alpha;
+                    if (g.ignoreParentGroups) stop = true;
+                }
+                if (stop) break;
+            }
+            return a;
+        }
+
+        public int absoluteDepth
+        {
+            get
+            {
+                int d = 0;
+                for (var t = transform; t.parent != null; t = t.parent) d += t.GetSiblingIndex() + 1;
+                return d;
+            }
+        }
+
+        public void SetMesh(Mesh mesh) { m_Mesh = mesh; }
+        public Mesh GetMesh() { return m_Mesh; }
+        public void Clear() { m_Mesh = null; }
+
+        public int materialCount
+        {
+            get { return m_Materials.Length; }
+            set { Array.Resize(ref m_Materials, Math.Max(0, value)); }
+        }
+
+        public void SetMaterial(Material material, int index)
+        {
+            if (index >= m_Materials.Length) materialCount = index + 1;
+            m_Materials[index] = material;
+        }
+
+        public void SetMaterial(Material material, Texture texture) { SetMaterial(material, 0); SetTexture(texture); }
+        public Material GetMaterial() { return GetMaterial(0); }
+        public Material GetMaterial(int index) { return index < m_Materials.Length ? m_Materials[index] : null; }
+        public void SetTexture(Texture texture) { m_Texture = texture; }
+        public Texture GetTexture() { return m_Texture; }
+    }
+
+    public static partial class RectTransformUtility
+    {
+        private static readonly Vector3[] s_Corners = new Vector3[4];
+
+        public static Ray ScreenPointToRay(Camera cam, Vector2 screenPos)
+        {
+            if (cam != null) return cam.ScreenPointToRay(screenPos);
+            Vector3 pos = screenPos;
+            pos.z -= 100f;
+            return new Ray(pos, Vector3.forward);
+        }
+
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = Vector2.zero;
+            var ray = ScreenPointToRay(cam, screenPoint);
+            rect.GetWorldCorners(s_Corners);
+            Vector3 normal = Vector3.Cross(s_Corners[1] - s_Corners[0], s_Corners[3] - s_Corners[0]);
+            if (normal.sqrMagnitude < 1e-12f) normal = rect.rotation * Vector3.back;
+            float denom = Vector3.Dot(ray.direction, normal);
+            if (Mathf.Abs(denom) < 1e-6f) return false;
+            float dist = Vector3.Dot(s_Corners[0] - ray.origin, normal) / denom;
+            if (dist < 0f) return false;
+            worldPoint = ray.origin + ray.direction * dist;
+            return true;
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            Vector3 worldPoint;
+            if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out worldPoint)) return false;
+            localPoint = rect.worldToLocalMatrix.MultiplyPoint3x4(worldPoint);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            Vector2 local;
+            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
+
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            if (cam == null) return new Vector2(worldPoint.x, worldPoint.y);
+            return cam.WorldToScreenPoint(worldPoint);
+        }
+
+        public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
+        {
+            var rects = child.GetComponentsInChildren<RectTransform>(false);
+            if (rects.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
+            var vMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            var vMax = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+            var toLocal = root.worldToLocalMatrix;
+            foreach (var rt in rects)
+            {
+                rt.GetWorldCorners(s_Corners);
+                for (int j = 0; j < 4; j++)
+                {
+                    Vector3 v = toLocal.MultiplyPoint3x4(s_Corners[j]);
+                    vMin = Vector3.Min(v, vMin);
+                    vMax = Vector3.Max(v, vMax);
+                }
+            }
+            var b = new Bounds(vMin, Vector3.zero);
+            b.Encapsulate(vMax);
+            return b;
+        }
+
+        public static Bounds CalculateRelativeRectTransformBounds(Transform trans) { return CalculateRelativeRectTransformBounds(trans, trans); }
+
+        public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas)
+        {
+            if (canvas == null || canvas.renderMode == RenderMode.WorldSpace || canvas.scaleFactor == 0f) return point;
+            Vector3 world = elementTransform.localToWorldMatrix.MultiplyPoint3x4(point);
+            var cam = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
+            Vector2 screen = WorldToScreenPoint(cam, world);
+            screen = new Vector2(Mathf.Round(screen.x), Mathf.Round(screen.y));
+            Vector2 local;
+            var rt = elementTransform as RectTransform;
+            if (rt != null && ScreenPointToLocalPointInRectangle(rt, screen, cam, out local)) return local;
+            return point;
+        }
+
+        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas)
+        {
+            Rect r = rectTransform.rect;
+            Vector2 min = PixelAdjustPoint(r.min, rectTransform, canvas);
+            Vector2 max = PixelAdjustPoint(r.max, rectTransform, canvas);
+            return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+        }
+    }
+}

@@ -1,0 +1,128 @@
+// Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
+// An asset bundle here is a zip archive whose entries are the assets: an asset's name is its entry name less the extension,
+// its type comes from the extension (see Prefab.cs). mainAsset is the entry named "main", else the first entry.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Threading.Tasks;
+namespace UnityEngine
+{
+    public partial class AssetBundle : Object
+    {
+        class Entry { public string path, name, ext; public byte[] data; public Dictionary<Type, Object> made = new Dictionary<Type, Object>(); }
+        List<Entry> m_Entries = new List<Entry>();
+        static List<AssetBundle> s_Loaded = new List<AssetBundle>();
+        internal static void Reset() { s_Loaded.Clear(); }
+
+        static AssetBundle Parse(byte[] binary)
+        {
+            if (binary == null) return null;
+            try
+            {
+                AssetBundle ab = new AssetBundle();
+                using (ZipArchive z = new ZipArchive(new MemoryStream(binary), ZipArchiveMode.Read))
+                    foreach (ZipArchiveEntry e in z.Entries)
+                    {
+                        if (e.FullName.EndsWith("/")) continue;
+                        MemoryStream ms = new MemoryStream();
+                        using (Stream s = e.Open()) s.CopyTo(ms);
+                        string path = e.FullName, ext = Path.GetExtension(path).ToLowerInvariant();
+                        ab.m_Entries.Add(new Entry { path = path.Substring(0, path.Length - ext.Length), name = Path.GetFileNameWithoutExtension(path), ext = ext, data = ms.ToArray() });
+                    }
+                return ab;
+            }
+            catch (InvalidDataException) { return null; }
+        }
+        static AssetBundle Loaded(AssetBundle ab)
+        {
+            if (ab == null) { Debug.LogError("Failed to decompress data for the AssetBundle 'Memory'."); return null; }
+            Engine.s_Assets.Add(ab); s_Loaded.Add(ab);
+            return ab;
+        }
+        public static AssetBundle LoadFromMemory(byte[] binary) { return Loaded(Parse(binary)); }
+        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
+        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null; }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return LoadFromMemoryAsync(binary, 0); }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc)
+        {
+            AssetBundleCreateRequest r = new AssetBundleCreateRequest();
+            Task<AssetBundle> t = Task.Run(() => Parse(binary));
+            Engine.s_Tickers.Add(() =>
+            {
+                if (!t.IsCompleted) { r.m_Progress = 0.5f; return true; }
+                r.assetBundle = Loaded(t.Result); r.Finish(); return false;
+            });
+            return r;
+        }
+        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return LoadFromMemoryAsync(binary); }
+        public static AssetBundle[] GetAllLoadedAssetBundles() { s_Loaded.RemoveAll(b => b.m_Destroyed); return s_Loaded.ToArray(); }
+
+        Entry Find(string name, Type type)
+        {
+            if (name == null) return null;
+            string n = name.Replace('\\', '/'), ext = Path.GetExtension(n).ToLowerInvariant();
+            if (Array.IndexOf(AssetFiles.Exts, ext) >= 0) n = n.Substring(0, n.Length - ext.Length); else ext = null;
+            foreach (Entry e in m_Entries)
+                if ((string.Equals(e.name, n, StringComparison.OrdinalIgnoreCase) || string.Equals(e.path, n, StringComparison.OrdinalIgnoreCase))
+                    && (ext == null || ext == e.ext) && AssetFiles.Fits(e.ext, type)) return e;
+            return null;
+        }
+        Object Make(Entry e, Type type)
+        {
+            Type key = type == typeof(Sprite) ? typeof(Sprite) : AssetFiles.TypeOf(e.ext);
+            Object o;
+            if (e.made.TryGetValue(key, out o) && o) return o;
+            o = AssetFiles.Make(e.name, e.ext, e.data, type, (n, t) => LoadAsset(n, t));
+            e.made[key] = o;
+            return o;
+        }
+        void Check() { if (m_Destroyed) throw new MissingReferenceException("The AssetBundle has been unloaded"); }
+        public Object mainAsset { get { Check(); Entry e = Find("main", typeof(Object)) ?? (m_Entries.Count > 0 ? m_Entries[0] : null); return e == null ? null : Make(e, typeof(Object)); } }
+        public bool isStreamedSceneAssetBundle { get { return false; } }
+        public bool Contains(string name) { return Find(name, typeof(Object)) != null; }
+        public string[] GetAllAssetNames() { return m_Entries.ConvertAll(e => (e.path + e.ext).ToLowerInvariant()).ToArray(); }
+        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
+        public Object LoadAsset(string name, Type type) { Check(); Entry e = Find(name, type); return e == null ? null : Make(e, type); }
+        public Object Load(string name) { return LoadAsset(name); }
+        public Object Load(string name, Type type) { return LoadAsset(name, type); }
+        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
+        public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o); }
+        public Object[] LoadAllAssets(Type type)
+        {
+            Check(); List<Object> r = new List<Object>();
+            foreach (Entry e in m_Entries) if (AssetFiles.Fits(e.ext, type)) r.Add(Make(e, type));
+            return r.ToArray();
+        }
+        public Object[] LoadAll() { return LoadAllAssets(); }
+        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            AssetBundleRequest r = new AssetBundleRequest();
+            Engine.s_Tickers.Add(() => { r.asset = m_Destroyed ? null : LoadAsset(name, type); r.Finish(); return false; });
+            return r;
+        }
+        public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
+        public AssetBundleRequest LoadAllAssetsAsync(Type type)
+        {
+            AssetBundleRequest r = new AssetBundleRequest();
+            Engine.s_Tickers.Add(() => { r.allAssets = m_Destroyed ? new Object[0] : LoadAllAssets(type); r.asset = r.allAssets.Length > 0 ? r.allAssets[0] : null; r.Finish(); return false; });
+            return r;
+        }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects) foreach (Entry e in m_Entries) foreach (Object o in e.made.Values) Engine.DestroyNow(o);
+            m_Entries.Clear(); m_Destroyed = true; s_Loaded.Remove(this); Engine.s_Assets.Remove(this);
+        }
+        internal override long MemorySize() { long s = 0; foreach (Entry e in m_Entries) s += e.data.Length; return s; }
+    }
+    public partial class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+    public partial class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+        public Object[] allAssets { get; internal set; } = new Object[0];
+    }
+}

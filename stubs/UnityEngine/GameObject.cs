@@ -1,0 +1,154 @@
+// Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+namespace UnityEngine
+{
+    public sealed partial class GameObject : Object
+    {
+        internal List<Component> m_Components = new List<Component>();
+        internal bool m_ActiveSelf = true, m_DontDestroy, m_Asset;
+        public int layer;
+        public string tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool root)
+        {
+            m_Name = name;
+            Transform t = new Transform(); t.m_GameObject = this; m_Components.Add(t);
+            if (root) Engine.s_Roots.Add(t);
+        }
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>(); go.AddComponent<MeshRenderer>(); go.AddComponent<BoxCollider>();
+            return go;
+        }
+
+        public Transform transform { get { return (Transform)m_Components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public Scene scene { get { return m_DontDestroy ? new Scene("DontDestroyOnLoad", -1) : SceneManager.GetActiveScene(); } }
+        public bool activeSelf { get { return m_ActiveSelf; } }
+        public bool activeInHierarchy { get { Transform p = transform.m_Parent; return m_ActiveSelf && !m_Destroyed && (p == null ? !m_Asset : p.gameObject.activeInHierarchy); } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool isStatic { get; set; }
+        public bool CompareTag(string t) { return tag == t; }
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value || m_Destroyed) return;
+            bool was = activeInHierarchy;
+            m_ActiveSelf = value;
+            bool now = activeInHierarchy;
+            if (!was && now) Engine.Activate(this);
+            else if (was && !now) Engine.Deactivate(this);
+        }
+
+        public Component AddComponent(Type t) { return Engine.AddComponent(this, t, true); }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component GetComponent(Type t) { foreach (Component c in m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
+        public T GetComponent<T>() { object c = GetComponent(typeof(T)); return c == null ? default(T) : (T)c; }
+        public Component GetComponent(string type) { foreach (Component c in m_Components) if (c.GetType().Name == type || c.GetType().FullName == type) return c; return null; }
+        public Component[] GetComponents(Type t) { List<Component> r = new List<Component>(); GetComponents(t, r); return r.ToArray(); }
+        public void GetComponents(Type t, List<Component> r) { r.Clear(); Collect(t, r, false, false, false); }
+        public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
+        public void GetComponents<T>(List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), false, false, false)) r.Add((T)(object)c); }
+
+        public Component GetComponentInChildren(Type t) { return GetComponentInChildren(t, false); }
+        public Component GetComponentInChildren(Type t, bool inactive) { List<Component> r = Gather(t, true, false, inactive, true); return r.Count > 0 ? r[0] : null; }
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool inactive) { object c = GetComponentInChildren(typeof(T), inactive); return c == null ? default(T) : (T)c; }
+        public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
+        public Component[] GetComponentsInChildren(Type t, bool inactive) { return Gather(t, true, false, inactive).ToArray(); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool inactive) { List<T> r = new List<T>(); GetComponentsInChildren(inactive, r); return r.ToArray(); }
+        public void GetComponentsInChildren<T>(List<T> r) { GetComponentsInChildren(false, r); }
+        public void GetComponentsInChildren<T>(bool inactive, List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), true, false, inactive)) r.Add((T)(object)c); }
+        public Component GetComponentInParent(Type t) { List<Component> r = Gather(t, false, true, false, true); return r.Count > 0 ? r[0] : null; }
+        public T GetComponentInParent<T>() { object c = GetComponentInParent(typeof(T)); return c == null ? default(T) : (T)c; }
+        public Component[] GetComponentsInParent(Type t, bool inactive = false) { return Gather(t, false, true, inactive).ToArray(); }
+        public T[] GetComponentsInParent<T>(bool inactive = false) { List<T> r = new List<T>(); GetComponentsInParent(inactive, r); return r.ToArray(); }
+        public void GetComponentsInParent<T>(bool inactive, List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), false, true, inactive)) r.Add((T)(object)c); }
+
+        List<Component> Gather(Type t, bool children, bool parents, bool inactive, bool first = false)
+        {
+            List<Component> r = new List<Component>(); Collect(t, r, children, parents, inactive, first); return r;
+        }
+        void Collect(Type t, List<Component> r, bool children, bool parents, bool inactive, bool first = false)
+        {
+            bool skip = (children || parents) && !inactive && !activeInHierarchy;
+            if (!skip) foreach (Component c in m_Components) if (!c.m_Destroyed && t.IsInstanceOfType(c)) { r.Add(c); if (first) return; }
+            if (children && !skip) foreach (Transform ch in transform.m_Children) { ch.gameObject.Collect(t, r, true, false, inactive, first); if (first && r.Count > 0) return; }
+            if (parents && transform.m_Parent != null) transform.m_Parent.gameObject.Collect(t, r, false, true, inactive, first);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            bool rooted = name.StartsWith("/");
+            string n = rooted ? name.Substring(1) : name;
+            foreach (Transform t in Engine.s_Roots)
+            {
+                if (!t.gameObject.activeInHierarchy) continue;
+                Transform f = n.IndexOf('/') >= 0 || rooted ? FindPath(t, n) : FindDeep(t, n);
+                if (f != null) return f.gameObject;
+            }
+            return null;
+        }
+        static Transform FindPath(Transform root, string path)
+        {
+            int i = path.IndexOf('/');
+            if ((i < 0 ? path : path.Substring(0, i)) != root.name) return null;
+            if (i < 0) return root;
+            Transform f = root.Find(path.Substring(i + 1));
+            return f != null && f.gameObject.activeInHierarchy ? f : null;
+        }
+        static Transform FindDeep(Transform t, string n)
+        {
+            if (!t.gameObject.activeInHierarchy) return null;
+            if (t.name == n) return t;
+            foreach (Transform c in t.m_Children) { Transform f = FindDeep(c, n); if (f != null) return f; }
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Array.FindAll(Array.ConvertAll(FindObjectsOfType(typeof(GameObject)), o => (GameObject)o), g => g.tag == tag);
+        }
+
+        public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string m, object v) { SendMessage(m, v, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string m, SendMessageOptions o) { SendMessage(m, null, o); }
+        public void SendMessage(string m, object v, SendMessageOptions o)
+        {
+            bool any = false;
+            foreach (Component c in m_Components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || c.m_Destroyed) continue;
+                MethodInfo mi = Engine.FindMethod(c.GetType(), m);
+                if (mi == null) continue;
+                any = true;
+                Engine.Invoke((MonoBehaviour)c, mi, mi.GetParameters().Length == 0 ? null : new object[] { v });
+            }
+            if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
+        }
+        public void BroadcastMessage(string m) { BroadcastMessage(m, null, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string m, object v) { BroadcastMessage(m, v, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string m, object v, SendMessageOptions o)
+        {
+            if (!activeInHierarchy) return;
+            SendMessage(m, v, SendMessageOptions.DontRequireReceiver);
+            foreach (Transform c in transform.m_Children.ToArray()) c.gameObject.BroadcastMessage(m, v, o);
+        }
+        public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
+        {
+            for (Transform t = transform; t != null; t = t.m_Parent) t.gameObject.SendMessage(m, v, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}

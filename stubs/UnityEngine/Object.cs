@@ -1,0 +1,119 @@
+// Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
+using System;
+using System.Collections.Generic;
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum Space { World, Self }
+
+    public partial class Object
+    {
+        static int s_NextId;
+        int m_InstanceID = ++s_NextId;
+        internal bool m_Destroyed;
+        internal string m_Name;
+        public virtual string name { get { return m_Name ?? ""; } set { m_Name = value; } }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() { return m_InstanceID; }
+        public override int GetHashCode() { return m_InstanceID; }
+        public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && m_Destroyed; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
+        public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0); }
+        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
+        public static void DestroyObject(Object obj) { Destroy(obj); }
+        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+            if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
+        }
+
+        public static Object Instantiate(Object original) { return Clone.Of(original, null, false, null, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Clone.Of(original, parent, false, null, null); }
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone.Of(original, parent, instantiateInWorldSpace, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Of(original, null, false, position, rotation); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone.Of(original, parent, false, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Of(original, null, false, null, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone.Of(original, parent, false, null, null); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object { return (T)Clone.Of(original, parent, worldSpace, null, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone.Of(original, null, false, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone.Of(original, parent, false, position, rotation); }
+
+        internal virtual void OnDestroyAsset() { }
+        internal virtual long MemorySize() { return 64; }
+        internal virtual Object CloneAsset()
+        {
+            Object o = (Object)MemberwiseClone(); o.m_InstanceID = ++s_NextId; o.m_Destroyed = false; o.m_Name = name + "(Clone)";
+            return o;
+        }
+
+        public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> r = new List<Object>();
+            foreach (Transform t in Engine.s_Roots.ToArray()) Collect(t, type, r);
+            foreach (Object o in Engine.s_Assets) if (!o.m_Destroyed && type.IsInstanceOfType(o) && !r.Contains(o)) r.Add(o);
+            return r.ToArray();
+        }
+        static void Collect(Transform t, Type type, List<Object> r)
+        {
+            GameObject go = t.gameObject;
+            if (!go.activeInHierarchy) return;
+            if (type.IsInstanceOfType(go)) r.Add(go);
+            foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c)) r.Add(c);
+            foreach (Transform ch in t.m_Children.ToArray()) Collect(ch, type, r);
+        }
+    }
+
+    public partial class Component : Object
+    {
+        internal GameObject m_GameObject;
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
+        public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
+        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+        public bool CompareTag(string t) { return m_GameObject.tag == t; }
+        public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+        public Component GetComponent(string t) { return m_GameObject.GetComponent(t); }
+        public Component[] GetComponents(Type t) { return m_GameObject.GetComponents(t); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> r) { m_GameObject.GetComponents(r); }
+        public void GetComponents(Type t, List<Component> r) { m_GameObject.GetComponents(t, r); }
+        public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t); }
+        public Component GetComponentInChildren(Type t, bool inactive) { return m_GameObject.GetComponentInChildren(t, inactive); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool inactive) { return m_GameObject.GetComponentInChildren<T>(inactive); }
+        public Component[] GetComponentsInChildren(Type t) { return m_GameObject.GetComponentsInChildren(t); }
+        public Component[] GetComponentsInChildren(Type t, bool inactive) { return m_GameObject.GetComponentsInChildren(t, inactive); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool inactive) { return m_GameObject.GetComponentsInChildren<T>(inactive); }
+        public void GetComponentsInChildren<T>(List<T> r) { m_GameObject.GetComponentsInChildren(false, r); }
+        public void GetComponentsInChildren<T>(bool inactive, List<T> r) { m_GameObject.GetComponentsInChildren(inactive, r); }
+        public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+        public Component[] GetComponentsInParent(Type t, bool inactive = false) { return m_GameObject.GetComponentsInParent(t, inactive); }
+        public T[] GetComponentsInParent<T>(bool inactive = false) { return m_GameObject.GetComponentsInParent<T>(inactive); }
+        public void GetComponentsInParent<T>(bool inactive, List<T> r) { m_GameObject.GetComponentsInParent(inactive, r); }
+        public void SendMessage(string m) { m_GameObject.SendMessage(m); }
+        public void SendMessage(string m, object v) { m_GameObject.SendMessage(m, v); }
+        public void SendMessage(string m, object v, SendMessageOptions o) { m_GameObject.SendMessage(m, v, o); }
+        public void SendMessage(string m, SendMessageOptions o) { m_GameObject.SendMessage(m, null, o); }
+        public void BroadcastMessage(string m) { m_GameObject.BroadcastMessage(m); }
+        public void BroadcastMessage(string m, object v) { m_GameObject.BroadcastMessage(m, v); }
+        public void BroadcastMessage(string m, object v, SendMessageOptions o) { m_GameObject.BroadcastMessage(m, v, o); }
+        public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(m, v, o); }
+    }
+}
