@@ -41,9 +41,16 @@ public static class Player
         BuildScene();
 
         List<string> shown = new List<string>();
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         for (int i = 0; i < frames && !HostLoop.QuitRequested; i++)
         {
             HostLoop.RunFrame();
+            // Like the engine, hold the frame rate the client asks for.
+            if (Application.targetFrameRate > 0)
+            {
+                int wait = (int)((i + 1) * 1000L / Application.targetFrameRate - clock.ElapsedMilliseconds);
+                if (wait > 0) System.Threading.Thread.Sleep(wait);
+            }
             if (!GUIRecord.Items.SequenceEqual(shown))
             {
                 shown = new List<string>(GUIRecord.Items);

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 
-/// <summary>
-/// 游戏文字表: id=text 行, 多个文件合并到同一张表 (后读入的同名 id 覆盖前面的)
-/// </summary>
+// 游戏文字表: id=text 行, 多个文件合并到同一张表 (后读入的同名 id 覆盖前面的)
 [SLua.CustomLuaClass]
 public static class Lang
 {
@@ -20,7 +18,7 @@ public static class Lang
         {
             foreach (string raw in content.Split('\n'))
             {
-                string line = raw.TrimEnd('\r');
+                string line = raw.TrimEnd('\r').TrimStart('\uFEFF');
                 int pos = line.IndexOf('=');
                 if (pos <= 0 || line.StartsWith("#") || line.StartsWith("//"))
                     continue;

@@ -121,13 +121,64 @@ public class CoreTextTests
     }
 }
 
+public class CoreLoaderTests
+{
+    [Fact]
+    public void WWWLoaderEx_SizeMismatchAndHttpErrors_OverLoopback()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string url = "http://127.0.0.1:" + port + "/";
+        var http = new System.Net.HttpListener();
+        http.Prefixes.Add(url);
+        http.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                for (; ; )
+                {
+                    var ctx = http.GetContext();
+                    if (ctx.Request.Url.AbsolutePath == "/f.ab") ctx.Response.OutputStream.Write(new byte[5], 0, 5);
+                    else ctx.Response.StatusCode = 404;
+                    ctx.Response.Close();
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        try
+        {
+            var ok = new WWWLoaderEx(url + "f.ab", 5);
+            var bad = new WWWLoaderEx(url + "f.ab", 6, "");
+            var missing = new WWWLoaderEx(url + "g.ab", 0);
+            for (int i = 0; i < 500 && !(ok.IsDone && bad.IsDone && missing.IsDone); i++) Thread.Sleep(10);
+            Assert.False(ok.HasError);
+            Assert.Equal(5, ok.Bytes.Length);
+            Assert.Equal(5f, ok.GetLoaded());
+            Assert.True(bad.HasError);
+            Assert.Contains("size mismatch", bad.DetailError);
+            Assert.Contains(url + "f.ab", bad.DetailError);
+            Assert.Contains("404", missing.Error);
+            ok.Dispose();
+            Assert.Null(ok.Bytes);
+        }
+        finally
+        {
+            http.Stop();
+        }
+    }
+}
+
 public class CoreTaskTests : IDisposable
 {
     readonly List<string> _log = new List<string>();
+    readonly Func<Exception, bool> _saved_handler = Task.ExceptionHandler;
 
     public void Dispose()
     {
-        Task.ExceptionHandler = null;
+        Task.ExceptionHandler = _saved_handler;
     }
 
     IEnumerator Inner(bool leave)
@@ -152,11 +203,13 @@ public class CoreTaskTests : IDisposable
     }
 
     [Fact]
-    public void Call_RunsTheNestedRoutineToItsEndFirst_LeaveOnEachEnd()
+    public void Call_RunsTheNestedRoutineFromTheNextStepToItsEnd_LeaveOnEachEnd()
     {
         Task t = Task.Run(Outer());
         Assert.True(t.IsRunning);
         Assert.Empty(_log);
+        Task.UpdateAll(0);
+        Assert.Equal(new[] { "outer1" }, _log);
         Task.UpdateAll(0);
         Assert.Equal(new[] { "outer1", "inner1" }, _log);
         Task.UpdateAll(0);
@@ -173,6 +226,7 @@ public class CoreTaskTests : IDisposable
     {
         var t = new Task(true);
         t.Start(Outer());
+        Task.UpdateAll(0);
         Task.UpdateAll(0);
         t.Start(Inner(false));
         Assert.Equal(new[] { "outer1", "inner1", "inner-leave", "outer-leave" }, _log);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using SLua;
 using Spark;
@@ -100,27 +101,36 @@ print('J6 ' .. fmt.join(r))
         Assert.NotNull(Printed("J6 main"));
         Joystick joy = new GameObject("joy").AddComponent<Joystick>();
         DG.Tweening.DOTweenAnimation anim = new GameObject("anim").AddComponent<DG.Tweening.DOTweenAnimation>();
+        GameObject go = new GameObject("target");
         string err = LuaSvr.DoString(@"
-local joy, anim = ...
+local joy, anim, joy2, go = ...
+anim.targetGO = go
 joy.Radius = 7
 joy.OnStart = function() J6_started = (J6_started or 0) + joy.Radius end
 joy.OnDrag = function(d) J6_drag = d end
+local function ended() J6_end = (J6_end or 0) + 1 end
+joy.OnEnd = { '+=', ended }
+joy.OnEnd = { '+=', ended }
+joy.OnEnd = { '-=', ended }
 anim.duration = 2.5
 anim.loops = anim.loops + 1
 Spark.Tweening.Tween():SetDelay(0.5):OnComplete(function() print('J6 timer') end)
 Spark.Tweening.Tween():SetDelay(0.5):OnComplete(function() error('J6 boom') end)
-print('J6 same ' .. tostring(rawequal(joy, select(3, ...))))
-", "=J6", joy, anim, joy);
+print('J6 same ' .. tostring(rawequal(joy, joy2)) .. ' ' .. tostring(rawequal(anim.targetGO, go)))
+", "=J6", joy, anim, joy, go);
         Assert.Null(err);
         Assert.Equal(7f, joy.Radius);
         Assert.Equal(2.5f, anim.duration);
         Assert.Equal(2, anim.loops);
-        Assert.NotNull(Printed("J6 same true"));
+        Assert.Same(go, anim.targetGO);
+        Assert.NotNull(Printed("J6 same true true"));
 
         joy.OnStart();
         joy.OnDrag(0.5f);
         Assert.Equal(7.0, LuaSvr.Eval("J6_started"));
         Assert.Equal(0.5, LuaSvr.Eval("J6_drag"));
+        joy.OnEnd();
+        Assert.Equal(1L, LuaSvr.Eval("J6_end"));
 
         TweenManager.Update(1f, 1f);
         Assert.NotNull(Printed("J6 timer"));
@@ -128,11 +138,14 @@ print('J6 same ' .. tostring(rawequal(joy, select(3, ...))))
     }
 
     [Fact]
-    public void AMissingModuleIsLoggedAndNotDone()
+    public void MainWaitsForTheSharedDataAndAMissingModuleIsLogged()
     {
         var seen = new List<string>();
-        SparkLua.AddLua("data/lua/Other.lua.gz", Encoding.UTF8.GetBytes("print('J6 other')"));
+        var states = (HashSet<string>)typeof(LoadDataState).GetField("_load_data_state", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        lock (states) { states.Remove(LoadDataState.ShareAssets); }
         SparkLua.Run("Missing", null, () => seen.Add("bound"), () => seen.Add("done"));
+        Task.UpdateAll(0);
+        Assert.Empty(seen);
         LoadDataState.SetLoaded(LoadDataState.ShareAssets);
         Task.UpdateAll(0);
         Assert.Equal(new[] { "bound" }, seen);

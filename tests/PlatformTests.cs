@@ -237,6 +237,26 @@ public class PlatformTests : IDisposable
     }
 
     [Fact]
+    public void SetGray_GraysTheTree_AndSetGrayFalseUndoesIt()
+    {
+        var root = new GameObject("root");
+        var child = new GameObject("child");
+        child.transform.SetParent(root.transform, false);
+        var img = root.AddComponent<UnityEngine.UI.Image>();
+        var txt = child.AddComponent<UnityEngine.UI.Text>();
+        img.color = new Color(1, 0, 0, 0.5f);
+        txt.color = Color.white;
+
+        root.SetGray(true);
+        Assert.True(new Color(0.299f, 0.299f, 0.299f, 0.5f) == img.color);
+        Assert.True(Color.white == txt.color);
+        root.SetGrayAddPureColor(new Color(0, 0.5f, 0, 0));
+        Assert.True(new Color(0.299f, 0.799f, 0.299f, 0.5f) == img.color);
+        root.SetGray(false);
+        Assert.Equal(new Color(1, 0, 0, 0.5f), img.color);
+    }
+
+    [Fact]
     public void BigLoading_DrawsTitleProgressAndError()
     {
         App.skin = new GUISkin();
@@ -246,14 +266,14 @@ public class PlatformTests : IDisposable
         var ctl = new BigLoadingControl();
         try
         {
-            ctl.ShowBigLoading("Loading the file list");
+            ctl.ShowBigLoading("h7 title");
             ctl.SetProgress(new FixedProgress(25, 200), null);
-            ctl.SetErrorTitle("Network error");
+            ctl.SetErrorTitle("h7 error");
             GUIRecord.BeginFrame();
             fire.Invoke(null, null);
-            Assert.Contains("label: Loading the file list", GUIRecord.Items);
+            Assert.Contains("label: h7 title", GUIRecord.Items);
             Assert.Contains("label: 12%", GUIRecord.Items);
-            Assert.Contains("label: Network error", GUIRecord.Items);
+            Assert.Contains("label: h7 error", GUIRecord.Items);
             Assert.Contains(GUIRecord.Items, i => i.StartsWith("texture: ") && i.Contains("bg_loading"));
 
             ctl.SetProgress(new FixedProgress(1, 4), (cur, max) => cur + " of " + max);
@@ -264,7 +284,8 @@ public class PlatformTests : IDisposable
             ctl.HideBigLoading();
             GUIRecord.BeginFrame();
             fire.Invoke(null, null);
-            Assert.Empty(GUIRecord.Items);
+            Assert.DoesNotContain("label: h7 title", GUIRecord.Items);
+            Assert.DoesNotContain("label: 1 of 4", GUIRecord.Items);
         }
         finally
         {

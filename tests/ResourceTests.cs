@@ -196,6 +196,35 @@ public class ResourceTests : IDisposable
     }
 
     [Fact]
+    public void UIBundle_Async_WaitsForDependencies_ThenFiresOnLoadedOnce()
+    {
+        InstallFiles(new Dictionary<string, byte[]>
+        {
+            { "data/ui/ui_t6async.ab", Zip(new Dictionary<string, byte[]> { { "deps.txt", Encoding.UTF8.GetBytes("atlas=t6async\n") } }) },
+            { "atlas/t6async.ab", AtlasBundle(("c", 4, 4)) },
+        });
+        var bundle = new UIBundle2("ui_t6async", false);
+        Assert.False(bundle.IsDone);
+        int fired = 0;
+        bool atlas_at_fire = false;
+        bundle.OnLoaded = b => { fired++; atlas_at_fire = mygui2.UIResPool.GetAtlasInfo("t6async") != null; };
+        // What DownloadManager's loop does each frame: advance the items, then the bundles.
+        for (int frame = 0; frame < 500 && fired == 0; frame++)
+        {
+            foreach (var item in DownloadManager.DebugGetAllDownloads())
+                if (!item.IsDone) item.UpdateLoading();
+            BaseBundle.UpdateLoading();
+            HostLoop.RunFrame();
+            System.Threading.Thread.Sleep(2);
+        }
+        BaseBundle.UpdateLoading();
+        Assert.True(bundle.IsDone);
+        Assert.False(bundle.HasError);
+        Assert.Equal(1, fired);
+        Assert.True(atlas_at_fire);
+    }
+
+    [Fact]
     public void Bundle_MissingDependency_IsDoneWithError_NoBuild()
     {
         InstallFiles(new Dictionary<string, byte[]>
@@ -238,5 +267,58 @@ public class ResourceTests : IDisposable
 
         var copy = go.CreateCopy();   // the copy keeps the run-time sprites referenced
         Assert.NotNull(copy.GetComponent<ObjRefBehaviour>());
+    }
+    [Fact]
+    public void Loader_Prefab_SyncCopyAndDelayedChild()
+    {
+        InstallFiles(new Dictionary<string, byte[]>
+        {
+            { "prefab/go_t6box.ab", Zip(new Dictionary<string, byte[]> { { "main.prefab", Encoding.UTF8.GetBytes("GameObject box\n  active false\n") } }) },
+        });
+        BundleManager.Init();
+        var loader = new Loader();
+        var prefab = loader.LoadPrefab("go_t6box");
+        Assert.NotNull(prefab);
+        Assert.True(prefab.activeSelf);
+        var copy = loader.GetObject("go_t6box");
+        Assert.NotSame(prefab, copy);
+        Assert.Null(loader.LoadPrefab("go_t6none"));
+
+        var parent = new GameObject("parent");
+        DownloadHelper.DelayAddGameObject(parent, "t6box");   // "prefab/go_<id>.ab", already loaded
+        Assert.Equal(1, parent.transform.childCount);
+        Assert.True(parent.transform.GetChild(0).gameObject.activeSelf);
+    }
+
+    class ResTestRoom : CustomRoom
+    {
+        public void AddConfig(Camera c) { AddDefaultRoomConfig(c); }
+    }
+
+    class RenderProbe : MonoBehaviour
+    {
+        public Color ambient;
+        public int lights;
+        void OnPreRender()
+        {
+            ambient = RenderSettings.ambientLight;
+            lights = UnityEngine.Object.FindObjectsOfType<Light>().Length;
+        }
+    }
+
+    [Fact]
+    public void RoomConfig_AppliesLightOnlyWhileItsCameraRenders()
+    {
+        var room = CustomRoom.CreateRoom<ResTestRoom>("room");
+        var cam = room.AddGameObject("cam").AddComponent<Camera>();
+        room.AddConfig(cam);
+        var probe = cam.gameObject.AddComponent<RenderProbe>();
+        var before = RenderSettings.ambientLight;
+        int lights = UnityEngine.Object.FindObjectsOfType<Light>().Length;
+        cam.Render();
+        Assert.Equal(Color.white, probe.ambient);
+        Assert.Equal(lights + 1, probe.lights);
+        Assert.Equal(before, RenderSettings.ambientLight);
+        Assert.Equal(lights, UnityEngine.Object.FindObjectsOfType<Light>().Length);
     }
 }

@@ -1,5 +1,5 @@
-/// The build's settings: an Android build of app "game" (id com.spark.game), channel "kl", language and
-/// area "cn", version 1.0.0.
+// The build's settings: an Android build of app "game" (id com.spark.game), channel "kl", language and
+// area "cn", version 1.0.0.
 public static class BuilderConfig
 {
     public static string lang_id = "cn";

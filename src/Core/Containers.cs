@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// Values held weakly: a value collected, or a Unity object destroyed, is gone from the dictionary.
+// Values held weakly: a value collected, or a Unity object destroyed, is gone from the dictionary.
 public class WeakDictionary<K, V> where V : class
 {
     readonly Dictionary<K, WeakReference<V>> _dict = new Dictionary<K, WeakReference<V>>();
@@ -66,7 +66,7 @@ public class WeakDictionary<K, V> where V : class
     }
 }
 
-/// The last `max_size` items added, oldest first.
+// The last `max_size` items added, oldest first.
 public class MaxSizeList<T>
 {
     readonly int _max_size;
@@ -97,7 +97,7 @@ public class MaxSizeList<T>
     }
 }
 
-/// At most `capacity` entries; adding past it drops the least recently used (added or got).
+// At most `capacity` entries; adding past it drops the least recently used (added or got).
 public class ManagedCache<K, V>
 {
     readonly int _capacity;
@@ -154,7 +154,7 @@ public class ManagedCache<K, V>
     }
 }
 
-/// Slots in use: Find gives the first free run of a length, Set marks or frees a run.
+// Slots in use: Find gives the first free run of a length, Set marks or frees a run.
 public class FlagArray
 {
     readonly bool[] _flags;
@@ -188,7 +188,7 @@ public class FlagArray
     }
 }
 
-/// Named blobs gathered for one load (the dll and its symbols).
+// Named blobs gathered for one load (the dll and its symbols).
 public class DataFile
 {
     readonly Dictionary<string, byte[]> _datas = new Dictionary<string, byte[]>();

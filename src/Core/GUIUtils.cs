@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// IMGUI sizes are designed for a screen 640 pixels high and scaled to the real height.
+// IMGUI sizes are designed for a screen 640 pixels high and scaled to the real height.
 public static class GUIScale
 {
     public const float DesignHeight = 640f;
@@ -37,7 +37,7 @@ public static class GUIUtils
     }
 }
 
-/// A label with a drop shadow: the text drawn in the shadow colour at the offset, then in its colour on top.
+// A label with a drop shadow: the text drawn in the shadow colour at the offset, then in its colour on top.
 public class ShadowStyle
 {
     readonly GUIStyle _style;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-/// The client's log: every line goes through Unity's Debug; game-state tracing only while enabled.
+// The client's log: every line goes through Unity's Debug; game-state tracing only while enabled.
 public static class Log
 {
     public static bool EnableGameState = false;

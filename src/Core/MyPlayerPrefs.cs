@@ -5,7 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
-/// The client's player prefs: key=value lines in one ini file (prefs.ini), written by Save only after a change.
+// The client's player prefs: key=value lines in one ini file (prefs.ini), written by Save only after a change.
 public static class MyPlayerPrefs
 {
     static string _path;

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 
-/// The client's coroutine scheduler. UpdateAll steps every running task once a frame. A step runs the
-/// task's innermost routine up to its next yield: a yielded Task.Call(routine) pushes that routine, which
-/// then runs (starting at once) to its end before its caller goes on; any other yielded value
-/// (null, a number, ...) ends the step.
+// The client's coroutine scheduler. UpdateAll steps every running task once a frame. A step runs the
+// task's innermost routine up to its next yield; any yielded value (null, a number, ...) ends the step.
+// A yielded Task.Call(routine) also pushes that routine: it starts at the next step and runs to its end
+// before its caller goes on, in the step where it ends.
 public class Task
 {
     class Frame
@@ -153,18 +153,18 @@ public class Task
                 return;
             }
             Nested call = f.routine.Current as Nested;
-            if (call == null)
+            if (call != null)
             {
-                return;
+                _stack.Push(new Frame { routine = call.routine });
             }
-            _stack.Push(new Frame { routine = call.routine });
+            return;
         }
     }
 }
 
 public delegate void ParseDataHandler(string name, byte[] data);
 
-/// One background thread running the queued parses in the order they were added.
+// One background thread running the queued parses in the order they were added.
 public class ParseDataThread
 {
     readonly Queue<Action> _queue = new Queue<Action>();

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using UnityEngine;
 
-/// The frame's times, taken once per frame so they can be read from any thread.
+// The frame's times, taken once per frame so they can be read from any thread.
 public static class AppTime
 {
     public static float time;
@@ -17,7 +17,7 @@ public static class AppTime
     }
 }
 
-/// The frame's real-time budget: long jobs yield once this frame has run over it.
+// The frame's real-time budget: long jobs yield once this frame has run over it.
 public static class FrameTime
 {
     static readonly Stopwatch _watch = Stopwatch.StartNew();
@@ -58,7 +58,7 @@ public static class TimeUtils
     }
 }
 
-/// Frames per second over the last `frames` frames, in real time.
+// Frames per second over the last `frames` frames, in real time.
 public class FpsEx
 {
     readonly float[] _times;

@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using UnityEngine;
 
-/// A download over the engine's WWW.
+// A download over the engine's WWW.
 public class WWWLoader
 {
     // Logs each download's start and end.
@@ -104,8 +104,8 @@ public class WWWLoader
     }
 }
 
-/// A download of a file of known size (0: unknown): a different size is an error. A failed http download
-/// is tried once more at the backup ip, when one is given.
+// A download of a file of known size (0: unknown): a different size is an error. A failed http download
+// is tried once more at the backup ip, when one is given.
 public class WWWLoaderEx : WWWLoader
 {
     readonly int _size;
@@ -156,7 +156,7 @@ public class WWWLoaderEx : WWWLoader
         }
     }
 
-    // Bytes loaded so far: the whole file once done, else the progress of the known size.
+    // Bytes loaded so far (0 for a failed download).
     public float GetLoaded()
     {
         if (_www == null)
@@ -167,7 +167,7 @@ public class WWWLoaderEx : WWWLoader
         {
             return string.IsNullOrEmpty(_www.error) ? _www.bytes.Length : 0;
         }
-        return _www.progress * _size;
+        return _www.bytesDownloaded;
     }
 }
 

@@ -10,7 +10,6 @@ namespace UnityEngine.Advertisements
     public partial class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static partial class Advertisement
@@ -18,24 +17,17 @@ namespace UnityEngine.Advertisements
         static AdRunner _runner;
         static readonly List<Pending> _pending = new List<Pending>();
 
-        public static string gameId { get; private set; }
-        public static bool testMode { get; private set; }
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
 
+        // An empty game id leaves ads uninitialised.
         public static void Initialize(string gameId, bool testMode = false)
         {
-            Advertisement.gameId = gameId;
-            Advertisement.testMode = testMode;
             isInitialized = !string.IsNullOrEmpty(gameId);
             Debug.Log("Advertisement stand-in: initialized " + isInitialized + ", gameId:" + gameId);
         }
 
-        public static bool IsReady() { return IsReady(null); }
         public static bool IsReady(string placementId) { return isInitialized; }
-
-        public static void Show() { Show(null, null); }
-        public static void Show(string placementId) { Show(placementId, null); }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
@@ -74,7 +66,6 @@ namespace UnityEngine.Advertisements
 
         public static partial class Banner
         {
-            public static bool isLoaded { get { return isInitialized; } }
             public static string ShownPlacement { get; private set; }
             public static BannerPosition Position { get; private set; }
 

@@ -21,8 +21,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -57,16 +55,12 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition, bool available) { this.definition = definition; availableToPurchase = available; }
         public ProductDefinition definition { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public partial class ProductCollection
     {
         readonly List<Product> _all;
         internal ProductCollection(List<Product> all) { _all = all; }
-        public Product[] all { get { return _all.ToArray(); } }
         public Product WithID(string id) { return _all.Find(p => p.definition.id == id); }
     }
 
@@ -89,8 +83,6 @@ namespace UnityEngine.Purchasing
         ConfigurationBuilder() { }
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
-
-        public HashSet<ProductDefinition> products { get { return new HashSet<ProductDefinition>(_products); } }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
@@ -130,8 +122,6 @@ namespace UnityEngine.Purchasing
             if (_store == null)
                 throw new InvalidOperationException("UnityPurchasing not initialized");
             Product p = _store.products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false);
-            p.transactionID = "test-" + Guid.NewGuid().ToString("N");
-            p.receipt = "{\"Store\":\"test\",\"TransactionID\":\"" + p.transactionID + "\"}";
             return _store._listener.ProcessPurchase(new PurchaseEventArgs(p));
         }
 
@@ -152,8 +142,6 @@ namespace UnityEngine.Purchasing
                 _listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
             }
 
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false)); }
-            public void ConfirmPendingPurchase(Product product) { }
 
             public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
 

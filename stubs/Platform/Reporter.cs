@@ -22,7 +22,12 @@ public partial class Reporter : MonoBehaviour
     {
         lock (_lines)
         {
-            _lines.Add(type == LogType.Log ? condition : type + ": " + condition);
+            string prefix = type == LogType.Log ? "" : type + ": ";
+            foreach (string line in condition.Split('\n'))
+            {
+                _lines.Add(prefix + line.TrimEnd('\r'));
+                prefix = "";
+            }
             if (_lines.Count > maxLines)
                 _lines.RemoveRange(0, _lines.Count - maxLines);
         }

@@ -164,6 +164,8 @@ namespace SLua
         public static void pushValue(IntPtr l, char v) { LuaSvr.Get(l).PushInteger(v); }
         public static void pushValue(IntPtr l, string v) { LuaSvr.PushStr(LuaSvr.Get(l), v); }
         public static void pushValue(IntPtr l, object v) { pushObject(LuaSvr.Get(l), v); }
+        // Without it a Unity object would take the bool overload through its implicit bool conversion.
+        public static void pushValue(IntPtr l, UnityEngine.Object v) { pushObject(LuaSvr.Get(l), v); }
         public static void pushEnum(IntPtr l, int v) { LuaSvr.Get(l).PushInteger(v); }
 
         internal static void pushObject(Lua s, object o)
@@ -197,8 +199,15 @@ namespace SLua
                 ms = t.GetFields(BindingFlags.Public | BindingFlags.Instance);
                 if (ms.Length == 0)
                 {
-                    ms = Array.FindAll(t.GetProperties(BindingFlags.Public | BindingFlags.Instance),
+                    // Properties only (Rect): those a constructor takes, so x/y/width/height and not the derived ones.
+                    PropertyInfo[] rw = Array.FindAll(t.GetProperties(BindingFlags.Public | BindingFlags.Instance),
                         p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0);
+                    foreach (ConstructorInfo c in t.GetConstructors())
+                    {
+                        PropertyInfo[] sel = Array.ConvertAll(c.GetParameters(), a => Array.Find(rw, p => p.Name == a.Name));
+                        if (sel.Length > ms.Length && Array.IndexOf(sel, null) < 0) { ms = sel; }
+                    }
+                    if (ms.Length == 0) { ms = rw; }
                 }
                 _members[t] = ms;
             }

@@ -68,9 +68,9 @@ namespace UnityEngine
     public sealed partial class CanvasRenderer : Component
     {
         private Color m_Color = Color.white;
-        private Mesh m_Mesh;
-        private Material[] m_Materials = new Material[0];
-        private Texture m_Texture;
+        [NonSerialized] private Mesh m_Mesh;
+        [NonSerialized] private Material[] m_Materials = new Material[0];
+        [NonSerialized] private Texture m_Texture;
         public bool cull;
         public bool hasMoved;
         public bool cullTransparentMesh;
@@ -108,7 +108,7 @@ namespace UnityEngine
         }
 
         public void SetMesh(Mesh mesh) { m_Mesh = mesh; }
-        public Mesh GetMesh() { return m_Mesh; }
+        public Mesh GetMesh() { var g = GetComponent<UnityEngine.UI.Graphic>(); if (g != null) g.EnsureCurrent(); return m_Mesh; }
         public void Clear() { m_Mesh = null; }
 
         public int materialCount
@@ -203,26 +203,24 @@ namespace UnityEngine
         }
 
         public static Bounds CalculateRelativeRectTransformBounds(Transform trans) { return CalculateRelativeRectTransformBounds(trans, trans); }
+    }
+}
 
-        public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas)
-        {
-            if (canvas == null || canvas.renderMode == RenderMode.WorldSpace || canvas.scaleFactor == 0f) return point;
-            Vector3 world = elementTransform.localToWorldMatrix.MultiplyPoint3x4(point);
-            var cam = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
-            Vector2 screen = WorldToScreenPoint(cam, world);
-            screen = new Vector2(Mathf.Round(screen.x), Mathf.Round(screen.y));
-            Vector2 local;
-            var rt = elementTransform as RectTransform;
-            if (rt != null && ScreenPointToLocalPointInRectangle(rt, screen, cam, out local)) return local;
-            return point;
-        }
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(Canvas))]
+    public partial class GraphicRaycaster : UnityEngine.EventSystems.BaseRaycaster
+    {
+        public bool ignoreReversedGraphics = true;
 
-        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas)
+        public override Camera eventCamera
         {
-            Rect r = rectTransform.rect;
-            Vector2 min = PixelAdjustPoint(r.min, rectTransform, canvas);
-            Vector2 max = PixelAdjustPoint(r.max, rectTransform, canvas);
-            return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+            get
+            {
+                var c = GetComponent<Canvas>();
+                if (c == null || c.renderMode == RenderMode.ScreenSpaceOverlay || (c.renderMode == RenderMode.ScreenSpaceCamera && c.worldCamera == null)) return null;
+                return c.worldCamera != null ? c.worldCamera : Camera.main;
+            }
         }
     }
 }

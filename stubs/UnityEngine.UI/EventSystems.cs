@@ -140,9 +140,8 @@ namespace UnityEngine.EventSystems
     public partial class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
-        private GameObject m_CurrentSelected;
-        private bool m_SelectionGuard;
-        public int pixelDragThreshold = 10;
+        [NonSerialized] private GameObject m_CurrentSelected;
+        [NonSerialized] private bool m_SelectionGuard;
 
         public static EventSystem current
         {

@@ -144,6 +144,7 @@ namespace UnityEngine.UI
         [NonSerialized] private Mesh m_Mesh;
         [NonSerialized] private bool m_VertsDirty;
         [NonSerialized] private bool m_MaterialDirty;
+        [NonSerialized] private Rect m_BuiltRect;
 
         public static Material defaultGraphicMaterial
         {
@@ -230,9 +231,16 @@ namespace UnityEngine.UI
             canvasRenderer.SetTexture(mainTexture);
         }
 
+        // The engine sends no message when a rect changes size, so the mesh is brought up to date when it is read.
+        internal void EnsureCurrent()
+        {
+            if (IsActive() && rectTransform != null && rectTransform.rect != m_BuiltRect) SetVerticesDirty();
+        }
+
         protected virtual void UpdateGeometry()
         {
             var r = rectTransform;
+            if (r != null) m_BuiltRect = r.rect;
             if (r != null && r.rect.width >= 0 && r.rect.height >= 0)
                 OnPopulateMesh(s_VertexHelper);
             else
@@ -263,10 +271,8 @@ namespace UnityEngine.UI
 
         public Rect GetPixelAdjustedRect()
         {
-            var c = canvas;
-            if (c == null || c.renderMode == RenderMode.WorldSpace || c.scaleFactor == 0.0f || !c.pixelPerfect)
-                return rectTransform.rect;
-            return RectTransformUtility.PixelAdjustRect(rectTransform, c);
+            // Nothing is rasterised, so there are no pixels to snap to, even on a pixel-perfect canvas.
+            return rectTransform.rect;
         }
 
         public virtual void SetNativeSize() { }

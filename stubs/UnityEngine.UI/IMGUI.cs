@@ -1,5 +1,4 @@
-// Stand-in for Unity (UI part, IMGUI: GUI, GUILayout, GUISkin, GUIStyle, GUIContent): not the engine; nothing is rasterised,
-// each frame records what it drew in GUIRecord for the host to print.
+// Stand-in for Unity (UI part, IMGUI): not the engine; nothing is rasterised, each frame records in GUIRecord what it drew.
 using System;
 using System.Collections.Generic;
 
@@ -66,8 +65,7 @@ namespace UnityEngine
     {
         public Texture2D background { get; set; }
         public Color textColor { get; set; }
-        public Texture2D[] scaledBackgrounds { get; set; }
-        internal GUIStyleState Copy() { return new GUIStyleState { background = background, textColor = textColor, scaledBackgrounds = scaledBackgrounds }; }
+        internal GUIStyleState Copy() { return new GUIStyleState { background = background, textColor = textColor }; }
     }
 
     public sealed partial class GUIStyle
@@ -78,7 +76,6 @@ namespace UnityEngine
         {
             name = "";
             normal = new GUIStyleState(); hover = new GUIStyleState(); active = new GUIStyleState(); focused = new GUIStyleState();
-            onNormal = new GUIStyleState(); onHover = new GUIStyleState(); onActive = new GUIStyleState(); onFocused = new GUIStyleState();
             border = new RectOffset(); margin = new RectOffset(); padding = new RectOffset(); overflow = new RectOffset();
             richText = true;
         }
@@ -88,7 +85,6 @@ namespace UnityEngine
             if (other == null) other = none;
             name = other.name;
             normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
-            onNormal = other.onNormal.Copy(); onHover = other.onHover.Copy(); onActive = other.onActive.Copy(); onFocused = other.onFocused.Copy();
             border = Copy(other.border); margin = Copy(other.margin); padding = Copy(other.padding); overflow = Copy(other.overflow);
             font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
             wordWrap = other.wordWrap; richText = other.richText; clipping = other.clipping; imagePosition = other.imagePosition;
@@ -105,10 +101,6 @@ namespace UnityEngine
         public GUIStyleState hover { get; set; }
         public GUIStyleState active { get; set; }
         public GUIStyleState focused { get; set; }
-        public GUIStyleState onNormal { get; set; }
-        public GUIStyleState onHover { get; set; }
-        public GUIStyleState onActive { get; set; }
-        public GUIStyleState onFocused { get; set; }
         public RectOffset border { get; set; }
         public RectOffset margin { get; set; }
         public RectOffset padding { get; set; }
@@ -253,17 +245,13 @@ namespace UnityEngine
         public static void Label(Rect position, GUIContent content, GUIStyle style) { GUIRecord.Add("label", content); }
 
         public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
-        public static void Box(Rect position, Texture image) { Box(position, new GUIContent(image), skin.box); }
         public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
         public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
-        public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, new GUIContent(image), style); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { GUIRecord.Add("box", content); }
 
         public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-        public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), skin.button); }
         public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
-        public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
             GUIRecord.Add("button", content);
@@ -284,74 +272,36 @@ namespace UnityEngine
 
     public sealed partial class GUILayoutOption
     {
-        internal enum Type { fixedWidth, fixedHeight, stretchWidth, stretchHeight }
-        internal Type type;
-        internal float value;
-        internal GUILayoutOption(Type type, float value) { this.type = type; this.value = value; }
+        internal readonly bool height;
+        internal readonly float value;
+        internal GUILayoutOption(bool height, float value) { this.height = height; this.value = value; }
     }
 
-    // A plain layout: elements go one after another down a vertical group or across a horizontal one, at their CalcSize.
+    // A plain layout: elements go one under another from the top-left corner, at their CalcSize or the size the options give.
     public partial class GUILayoutUtility
     {
-        private sealed class Group { public Rect area; public bool horizontal; public float x, y, usedW, usedH; }
-        private static readonly Stack<Group> s_Groups = new Stack<Group>();
+        private static float s_Y;
         private static Rect s_LastRect;
 
-        internal static void Reset() { s_Groups.Clear(); s_LastRect = new Rect(); }
+        internal static void Reset() { s_Y = 0; s_LastRect = new Rect(); }
 
-        private static Group Top
+        public static Rect GetRect(float width, float height)
         {
-            get
-            {
-                if (s_Groups.Count == 0) s_Groups.Push(new Group { area = new Rect(0, 0, Screen.width, Screen.height) });
-                return s_Groups.Peek();
-            }
-        }
-
-        private static Rect Place(Group g, float w, float h)
-        {
-            var r = new Rect(g.area.x + g.x, g.area.y + g.y, w, h);
-            if (g.horizontal) { g.x += w; g.usedH = Mathf.Max(g.usedH, h); }
-            else { g.y += h; g.usedW = Mathf.Max(g.usedW, w); }
-            s_LastRect = r;
-            return r;
+            s_LastRect = new Rect(0, s_Y, width, height);
+            s_Y += height;
+            return s_LastRect;
         }
 
         public static Rect GetRect(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
         {
-            Group g = Top;
             Vector2 s = style.CalcSize(content);
-            float w = s.x, h = s.y;
             if (options != null)
                 foreach (var o in options)
-                    switch (o.type)
-                    {
-                        case GUILayoutOption.Type.fixedWidth: w = o.value; break;
-                        case GUILayoutOption.Type.fixedHeight: h = o.value; break;
-                        case GUILayoutOption.Type.stretchWidth: if (o.value != 0) w = Mathf.Max(w, g.area.width - g.x); break;
-                        case GUILayoutOption.Type.stretchHeight: if (o.value != 0) h = Mathf.Max(h, g.area.height - g.y); break;
-                    }
-            return Place(g, w, h);
+                    if (o.height) s.y = o.value; else s.x = o.value;
+            return GetRect(s.x, s.y);
         }
 
-        public static Rect GetRect(float width, float height) { return Place(Top, width, height); }
         public static Rect GetLastRect() { return s_LastRect; }
-
-        internal static void BeginGroup(bool horizontal)
-        {
-            Group p = Top;
-            s_Groups.Push(new Group { area = new Rect(p.area.x + p.x, p.area.y + p.y, p.area.width - p.x, p.area.height - p.y), horizontal = horizontal });
-        }
-
-        internal static void EndGroup()
-        {
-            if (s_Groups.Count < 2) return;
-            Group g = s_Groups.Pop();
-            if (g.horizontal) Place(Top, g.x, g.usedH); else Place(Top, g.usedW, g.y);
-        }
-
-        internal static void BeginArea(Rect area) { s_Groups.Push(new Group { area = area }); }
-        internal static void EndArea() { if (s_Groups.Count > 0) s_Groups.Pop(); }
     }
 
     public partial class GUILayout
@@ -360,35 +310,18 @@ namespace UnityEngine
         public static void Label(Texture image, params GUILayoutOption[] options) { Label(new GUIContent(image), GUI.skin.label, options); }
         public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, GUI.skin.label, options); }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
-        public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(image), style, options); }
         public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Label(GUILayoutUtility.GetRect(content, style, options), content, style); }
 
         public static void Box(string text, params GUILayoutOption[] options) { Box(new GUIContent(text), GUI.skin.box, options); }
-        public static void Box(GUIContent content, params GUILayoutOption[] options) { Box(content, GUI.skin.box, options); }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Box(new GUIContent(text), style, options); }
         public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Box(GUILayoutUtility.GetRect(content, style, options), content, style); }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), GUI.skin.button, options); }
-        public static bool Button(Texture image, params GUILayoutOption[] options) { return Button(new GUIContent(image), GUI.skin.button, options); }
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content, GUI.skin.button, options); }
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
         public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(GUILayoutUtility.GetRect(content, style, options), content, style); }
 
-        public static void Space(float pixels) { GUILayoutUtility.GetRect(pixels, pixels); }
-        public static void FlexibleSpace() { }
+        public static void Space(float pixels) { GUILayoutUtility.GetRect(0, pixels); }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options) { GUILayoutUtility.BeginGroup(true); }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { GUILayoutUtility.BeginGroup(true); }
-        public static void EndHorizontal() { GUILayoutUtility.EndGroup(); }
-        public static void BeginVertical(params GUILayoutOption[] options) { GUILayoutUtility.BeginGroup(false); }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { GUILayoutUtility.BeginGroup(false); }
-        public static void EndVertical() { GUILayoutUtility.EndGroup(); }
-        public static void BeginArea(Rect screenRect) { GUILayoutUtility.BeginArea(screenRect); }
-        public static void EndArea() { GUILayoutUtility.EndArea(); }
-
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Type.fixedWidth, width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Type.fixedHeight, height); }
-        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(GUILayoutOption.Type.stretchWidth, expand ? 1 : 0); }
-        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(GUILayoutOption.Type.stretchHeight, expand ? 1 : 0); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(false, width); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(true, height); }
     }
 }

@@ -17,9 +17,9 @@ namespace UnityEngine.UI
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        protected bool isPointerInside { get; set; }
-        protected bool isPointerDown { get; set; }
-        protected bool hasSelection { get; set; }
+        [field: NonSerialized] protected bool isPointerInside { get; set; }
+        [field: NonSerialized] protected bool isPointerDown { get; set; }
+        [field: NonSerialized] protected bool hasSelection { get; set; }
 
         // Like Unity: false when interactable is off or an enabled CanvasGroup above (up to one that ignores its parents) is not interactable.
         public virtual bool IsInteractable()
@@ -237,7 +237,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
+    public partial class ScrollRect : UIBehaviour
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -247,9 +247,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        private Vector2 m_PointerStartLocalCursor;
-        private Vector2 m_ContentStartPosition;
-        private bool m_Dragging;
 
         protected ScrollRect() { }
 
@@ -258,53 +255,7 @@ namespace UnityEngine.UI
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public Vector2 velocity { get; set; }
-        protected RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
-
-        public Vector2 normalizedPosition { get { return new Vector2(GetNormalizedPosition(0), GetNormalizedPosition(1)); } }
-
-
-        // How far the view has scrolled over the content on an axis: 0 at the content's start, 1 at its end.
-        private float GetNormalizedPosition(int axis)
-        {
-            if (m_Content == null) return 0;
-            Bounds cb = RectTransformUtility.CalculateRelativeRectTransformBounds(viewRect, m_Content);
-            Rect vr = viewRect.rect;
-            float cMin = axis == 0 ? cb.min.x : cb.min.y, cSize = axis == 0 ? cb.size.x : cb.size.y;
-            float vMin = axis == 0 ? vr.xMin : vr.yMin, vSize = axis == 0 ? vr.width : vr.height;
-            if (cSize <= vSize) return vMin > cMin ? 1 : 0;
-            return (vMin - cMin) / (cSize - vSize);
-        }
-
+        [field: NonSerialized] public Vector2 velocity { get; set; }
         public virtual void StopMovement() { velocity = Vector2.zero; }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) velocity = Vector2.zero; }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null) return;
-            m_PointerStartLocalCursor = Vector2.zero;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null) return;
-            Vector2 local;
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out local)) return;
-            Vector2 pos = m_ContentStartPosition + (local - m_PointerStartLocalCursor);
-            Vector2 cur = m_Content.anchoredPosition;
-            if (!m_Horizontal) pos.x = cur.x;
-            if (!m_Vertical) pos.y = cur.y;
-            if (pos != cur)
-            {
-                m_Content.anchoredPosition = pos;
-                m_OnValueChanged.Invoke(normalizedPosition);
-            }
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) m_Dragging = false; }
     }
 }

@@ -42,8 +42,6 @@ namespace UnityEngine
         }
         public static AssetBundle LoadFromMemory(byte[] binary) { return Loaded(Parse(binary)); }
         public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
-        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return LoadFromMemoryAsync(binary, 0); }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc)
         {
@@ -57,7 +55,6 @@ namespace UnityEngine
             return r;
         }
         public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return LoadFromMemoryAsync(binary); }
-        public static AssetBundle[] GetAllLoadedAssetBundles() { s_Loaded.RemoveAll(b => b.m_Destroyed); return s_Loaded.ToArray(); }
 
         Entry Find(string name, Type type)
         {
@@ -80,14 +77,9 @@ namespace UnityEngine
         }
         void Check() { if (m_Destroyed) throw new MissingReferenceException("The AssetBundle has been unloaded"); }
         public Object mainAsset { get { Check(); Entry e = Find("main", typeof(Object)) ?? (m_Entries.Count > 0 ? m_Entries[0] : null); return e == null ? null : Make(e, typeof(Object)); } }
-        public bool isStreamedSceneAssetBundle { get { return false; } }
-        public bool Contains(string name) { return Find(name, typeof(Object)) != null; }
-        public string[] GetAllAssetNames() { return m_Entries.ConvertAll(e => (e.path + e.ext).ToLowerInvariant()).ToArray(); }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
         public Object LoadAsset(string name, Type type) { Check(); Entry e = Find(name, type); return e == null ? null : Make(e, type); }
-        public Object Load(string name) { return LoadAsset(name); }
-        public Object Load(string name, Type type) { return LoadAsset(name, type); }
         public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
         public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o); }
         public Object[] LoadAllAssets(Type type)
@@ -96,7 +88,6 @@ namespace UnityEngine
             foreach (Entry e in m_Entries) if (AssetFiles.Fits(e.ext, type)) r.Add(Make(e, type));
             return r.ToArray();
         }
-        public Object[] LoadAll() { return LoadAllAssets(); }
         public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
@@ -115,7 +106,7 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects) foreach (Entry e in m_Entries) foreach (Object o in e.made.Values) Engine.DestroyNow(o);
-            m_Entries.Clear(); m_Destroyed = true; s_Loaded.Remove(this); Engine.s_Assets.Remove(this);
+            m_Entries.Clear(); s_Loaded.RemoveRef(this); Engine.s_Assets.RemoveRef(this); m_Destroyed = true;
         }
         internal override long MemorySize() { long s = 0; foreach (Entry e in m_Entries) s += e.data.Length; return s; }
     }

@@ -26,8 +26,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_OnEnabled;
         internal List<Coroutine> m_Coroutines = new List<Coroutine>();
-        internal List<Engine.Invoker> m_Invokes = new List<Engine.Invoker>();
-        public bool useGUILayout { get; set; }
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -54,22 +52,11 @@ namespace UnityEngine
             if (c != null) c.m_MethodName = methodName;
             return c;
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_Root == routine) c.Stop(); }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_MethodName == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            m_Invokes.Add(new Engine.Invoker { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
-            if (!Engine.s_Invokers.Contains(this)) Engine.s_Invokers.Add(this);
-        }
-        public void CancelInvoke() { m_Invokes.Clear(); }
-        public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking() { return m_Invokes.Count > 0; }
-        public bool IsInvoking(string methodName) { return m_Invokes.Exists(i => i.method == methodName); }
     }
 
     public partial class YieldInstruction { }
@@ -92,7 +79,6 @@ namespace UnityEngine
             if (m_Done || m_LastFrame == Time.frameCount) return false;
             object w = m_Wait;
             if (w is WaitForEndOfFrame) return phase == 2;
-            if (w is WaitForFixedUpdate) return phase == 1;
             if (phase != 0) return false;
             if (w == null) return true;
             if (w is WaitForSeconds) return Time.time >= m_WaitUntil;
@@ -130,7 +116,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract partial class CustomYieldInstruction : IEnumerator
     {
@@ -138,33 +123,6 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-    public partial class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        float m_End = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_End < 0) m_End = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_End) return true;
-                m_End = -1; return false;
-            }
-        }
-    }
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        Func<bool> m_P;
-        public WaitUntil(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting { get { return !m_P(); } }
-    }
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        Func<bool> m_P;
-        public WaitWhile(Func<bool> predicate) { m_P = predicate; }
-        public override bool keepWaiting { get { return m_P(); } }
     }
 
     public partial class AsyncOperation : YieldInstruction

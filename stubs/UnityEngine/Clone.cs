@@ -39,7 +39,7 @@ namespace UnityEngine
         static GameObject Tree(GameObject src, Dictionary<object, object> map)
         {
             GameObject g = new GameObject(src.name, false);
-            g.m_ActiveSelf = src.m_ActiveSelf; g.layer = src.layer; g.tag = src.tag; g.hideFlags = src.hideFlags; g.isStatic = src.isStatic;
+            g.m_ActiveSelf = src.m_ActiveSelf; g.layer = src.layer; g.tag = src.tag; g.hideFlags = src.hideFlags;
             map[src] = g;
             Transform st = src.transform;
             if (st is RectTransform)

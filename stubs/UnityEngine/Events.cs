@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     public abstract partial class UnityEventBase
     {
         internal List<Delegate> m_Calls = new List<Delegate>();
-        public int GetPersistentEventCount() { return 0; }
         public void RemoveAllListeners() { m_Calls.Clear(); }
         internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
         internal void Remove(Delegate d) { m_Calls.Remove(d); }

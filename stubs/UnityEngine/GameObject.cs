@@ -24,21 +24,12 @@ namespace UnityEngine
             Transform t = new Transform(); t.m_GameObject = this; m_Components.Add(t);
             if (root) Engine.s_Roots.Add(t);
         }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>(); go.AddComponent<MeshRenderer>(); go.AddComponent<BoxCollider>();
-            return go;
-        }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
         public GameObject gameObject { get { return this; } }
         public Scene scene { get { return m_DontDestroy ? new Scene("DontDestroyOnLoad", -1) : SceneManager.GetActiveScene(); } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy { get { Transform p = transform.m_Parent; return m_ActiveSelf && !m_Destroyed && (p == null ? !m_Asset : p.gameObject.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || m_Destroyed) return;
@@ -53,7 +44,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component GetComponent(Type t) { foreach (Component c in m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
         public T GetComponent<T>() { object c = GetComponent(typeof(T)); return c == null ? default(T) : (T)c; }
-        public Component GetComponent(string type) { foreach (Component c in m_Components) if (c.GetType().Name == type || c.GetType().FullName == type) return c; return null; }
         public Component[] GetComponents(Type t) { List<Component> r = new List<Component>(); GetComponents(t, r); return r.ToArray(); }
         public void GetComponents(Type t, List<Component> r) { r.Clear(); Collect(t, r, false, false, false); }
         public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
@@ -71,9 +61,6 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool inactive, List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), true, false, inactive)) r.Add((T)(object)c); }
         public Component GetComponentInParent(Type t) { List<Component> r = Gather(t, false, true, false, true); return r.Count > 0 ? r[0] : null; }
         public T GetComponentInParent<T>() { object c = GetComponentInParent(typeof(T)); return c == null ? default(T) : (T)c; }
-        public Component[] GetComponentsInParent(Type t, bool inactive = false) { return Gather(t, false, true, inactive).ToArray(); }
-        public T[] GetComponentsInParent<T>(bool inactive = false) { List<T> r = new List<T>(); GetComponentsInParent(inactive, r); return r.ToArray(); }
-        public void GetComponentsInParent<T>(bool inactive, List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), false, true, inactive)) r.Add((T)(object)c); }
 
         List<Component> Gather(Type t, bool children, bool parents, bool inactive, bool first = false)
         {
@@ -114,41 +101,6 @@ namespace UnityEngine
             if (t.name == n) return t;
             foreach (Transform c in t.m_Children) { Transform f = FindDeep(c, n); if (f != null) return f; }
             return null;
-        }
-        public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Array.FindAll(Array.ConvertAll(FindObjectsOfType(typeof(GameObject)), o => (GameObject)o), g => g.tag == tag);
-        }
-
-        public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string m, object v) { SendMessage(m, v, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string m, SendMessageOptions o) { SendMessage(m, null, o); }
-        public void SendMessage(string m, object v, SendMessageOptions o)
-        {
-            bool any = false;
-            foreach (Component c in m_Components.ToArray())
-            {
-                if (!(c is MonoBehaviour) || c.m_Destroyed) continue;
-                MethodInfo mi = Engine.FindMethod(c.GetType(), m);
-                if (mi == null) continue;
-                any = true;
-                Engine.Invoke((MonoBehaviour)c, mi, mi.GetParameters().Length == 0 ? null : new object[] { v });
-            }
-            if (!any && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
-        }
-        public void BroadcastMessage(string m) { BroadcastMessage(m, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string m, object v) { BroadcastMessage(m, v, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string m, object v, SendMessageOptions o)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(m, v, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform c in transform.m_Children.ToArray()) c.gameObject.BroadcastMessage(m, v, o);
-        }
-        public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent) t.gameObject.SendMessage(m, v, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -15,10 +15,9 @@ namespace UnityEngine
         public static void Init(string persistentDataPath, string dataPath = null)
         {
             foreach (Transform t in Engine.s_Roots.ToArray()) Engine.MarkDestroyed(t.gameObject);
-            foreach (MonoBehaviour mb in Engine.s_Behaviours) { mb.m_Destroyed = true; foreach (Coroutine c in mb.m_Coroutines.ToArray()) c.Stop(); }
-            foreach (Object o in Engine.s_Assets) o.m_Destroyed = true;
+            foreach (MonoBehaviour mb in Engine.s_Behaviours) foreach (Coroutine c in mb.m_Coroutines.ToArray()) c.Stop();
             Engine.s_Roots.Clear(); Engine.s_Behaviours.Clear(); Engine.s_Coroutines.Clear(); Engine.s_PendingDestroy.Clear();
-            Engine.s_Assets.Clear(); Engine.s_Invokers.Clear(); Engine.s_Tickers.Clear();
+            Engine.s_Assets.Clear(); Engine.s_Tickers.Clear();
             s_QuitSent = false;
             Time.Reset();
             Application.Reset(persistentDataPath, dataPath);
@@ -44,25 +43,20 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.BeginFrame();
+            Application.FlushLogs();
             Engine.RunStarts();
             while (Time.s_FixedTime <= Time.s_Time)
             {
                 Time.s_InFixed = true;
                 Engine.Each(Engine.Msg.FixedUpdate, true);
-                Engine.StepCoroutines(1);
                 Time.s_InFixed = false;
                 Time.s_FixedTime += Time.fixedDeltaTime;
             }
             Engine.Each(Engine.Msg.Update, true);
-            Engine.RunInvokes();
             Engine.StepCoroutines(0);
             Engine.Tick();
             Engine.Each(Engine.Msg.LateUpdate, true);
-            foreach (Camera cam in Camera.allCameras)
-            {
-                Engine.OnGO(cam.gameObject, Engine.Msg.OnPreRender);
-                Engine.OnGO(cam.gameObject, Engine.Msg.OnPostRender);
-            }
+            foreach (Camera cam in Camera.allCameras) cam.Render();
             GUIRecord.BeginFrame();
             Engine.Each(Engine.Msg.OnGUI, false);
             Engine.StepCoroutines(2);
@@ -83,9 +77,7 @@ namespace UnityEngine
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         internal static List<Object> s_Assets = new List<Object>();
-        internal static List<MonoBehaviour> s_Invokers = new List<MonoBehaviour>();
         internal static List<Func<bool>> s_Tickers = new List<Func<bool>>();
-        internal class Invoker { public MonoBehaviour owner; public string method; public float at, rate; }
 
         internal enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnPreRender, OnPostRender, OnApplicationPause, OnApplicationFocus, OnApplicationQuit, OnTransformParentChanged, Count }
         static Dictionary<Type, MethodInfo[]> s_Methods = new Dictionary<Type, MethodInfo[]>();
@@ -157,21 +149,6 @@ namespace UnityEngine
                 if (c.Ready(phase) && !c.m_Owner.m_Destroyed) c.Step();
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
-        internal static void RunInvokes()
-        {
-            foreach (MonoBehaviour mb in s_Invokers.ToArray())
-            {
-                if (mb.m_Destroyed || !mb.gameObject.activeInHierarchy) continue;
-                foreach (Invoker iv in mb.m_Invokes.ToArray())
-                {
-                    if (Time.time < iv.at || !mb.m_Invokes.Contains(iv)) continue;
-                    if (iv.rate > 0) iv.at += iv.rate; else mb.m_Invokes.Remove(iv);
-                    MethodInfo mi = FindMethod(mb.GetType(), iv.method);
-                    if (mi != null) Invoke(mb, mi, null); else Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + iv.method + " couldn't be called.");
-                }
-            }
-            s_Invokers.RemoveAll(mb => mb.m_Destroyed || mb.m_Invokes.Count == 0);
-        }
         internal static void Tick()
         {
             foreach (Func<bool> f in s_Tickers.ToArray())
@@ -189,7 +166,7 @@ namespace UnityEngine
             if (t == typeof(Transform)) return go.transform;
             if (typeof(RectTransform).IsAssignableFrom(t)) return ToRect(go);
             foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type r in rc.m_Types)
                     if (r != null && go.GetComponent(r) == null) AddComponent(go, r, activate);
             if (t.IsDefined(typeof(DisallowMultipleComponent), true) && go.GetComponent(t) != null) { Debug.LogError("Can't add component " + t.Name + " twice"); return null; }
             Component c = (Component)Activator.CreateInstance(t, true);
@@ -276,7 +253,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) Deactivate(go);
                 foreach (GameObject g in tree) OnGOAny(g, Msg.OnDestroy);
                 Transform t = go.transform;
-                if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t); else s_Roots.Remove(t);
+                if (t.m_Parent != null) t.m_Parent.m_Children.RemoveRef(t); else s_Roots.RemoveRef(t);
                 foreach (GameObject g in tree) MarkDestroyed(g);
                 return;
             }
@@ -290,14 +267,14 @@ namespace UnityEngine
                     Disable(mb);
                     if (mb.m_Awoken) Call(mb, Msg.OnDestroy);
                     foreach (Coroutine co in mb.m_Coroutines.ToArray()) co.Stop();
-                    s_Behaviours.Remove(mb);
+                    s_Behaviours.RemoveRef(mb);
                 }
-                if (c.m_GameObject != null) c.m_GameObject.m_Components.Remove(c);
+                if (c.m_GameObject != null) c.m_GameObject.m_Components.RemoveRef(c);
                 c.m_Destroyed = true;
                 return;
             }
+            s_Assets.RemoveRef(obj);
             obj.m_Destroyed = true;
-            s_Assets.Remove(obj);
             obj.OnDestroyAsset();
         }
         static void Tree(GameObject go, List<GameObject> r) { r.Add(go); foreach (Transform c in go.transform.m_Children) Tree(c.gameObject, r); }
@@ -308,9 +285,17 @@ namespace UnityEngine
             {
                 c.m_Destroyed = true;
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null) { foreach (Coroutine co in mb.m_Coroutines.ToArray()) co.Stop(); mb.m_Invokes.Clear(); s_Behaviours.Remove(mb); }
+                if (mb != null) { foreach (Coroutine co in mb.m_Coroutines.ToArray()) co.Stop(); s_Behaviours.RemoveRef(mb); }
             }
             go.m_Destroyed = true;
+        }
+    }
+
+    internal static class ListExt
+    {
+        internal static void RemoveRef<T>(this List<T> l, T item) where T : class
+        {
+            for (int i = 0; i < l.Count; i++) if (ReferenceEquals(l[i], item)) { l.RemoveAt(i); return; }
         }
     }
 
@@ -323,7 +308,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = s_Delta = s_Unscaled = s_UnscaledTime = s_FixedTime = s_LevelLoadTime = 0; s_Frame = 0; s_InFixed = false;
-            timeScale = 1; fixedDeltaTime = 0.02f; maximumDeltaTime = 1f / 3f; captureFramerate = 0; s_Clock.Restart();
+            timeScale = 1; fixedDeltaTime = 0.02f; s_Clock.Restart();
         }
         internal static void BeginFrame()
         {
@@ -333,19 +318,11 @@ namespace UnityEngine
         }
         public static float time { get { return s_InFixed ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
-        public static float unscaledTime { get { return s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_Unscaled; } }
-        public static float smoothDeltaTime { get { return s_Delta; } }
-        public static float fixedTime { get { return s_FixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get { return s_Frame; } }
-        public static int renderedFrameCount { get { return s_Frame; } }
-        public static int captureFramerate { get; set; }
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
-        public static bool inFixedTimeStep { get { return s_InFixed; } }
     }
 
     public partial class UnityException : Exception { public UnityException() { } public UnityException(string m) : base(m) { } }

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     [Flags]
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
 
     public partial class Object
@@ -17,7 +15,6 @@ namespace UnityEngine
         internal string m_Name;
         public virtual string name { get { return m_Name ?? ""; } set { m_Name = value; } }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return m_InstanceID; }
         public override int GetHashCode() { return m_InstanceID; }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && m_Destroyed; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -30,8 +27,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -57,23 +52,29 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> r = new List<Object>();
-            foreach (Transform t in Engine.s_Roots.ToArray()) Collect(t, type, r);
-            foreach (Object o in Engine.s_Assets) if (!o.m_Destroyed && type.IsInstanceOfType(o) && !r.Contains(o)) r.Add(o);
+            foreach (Transform t in Engine.s_Roots.ToArray()) Collect(t, type, r, false);
             return r.ToArray();
         }
-        static void Collect(Transform t, Type type, List<Object> r)
+        internal static Object[] AllObjects(Type type)
+        {
+            List<Object> r = new List<Object>();
+            foreach (Transform t in Engine.s_Roots.ToArray()) Collect(t, type, r, true);
+            foreach (Object o in Engine.s_Assets.ToArray())
+                if (o is GameObject) Collect(((GameObject)o).transform, type, r, true);
+                else if (!o.m_Destroyed && type.IsInstanceOfType(o)) r.Add(o);
+            return r.ToArray();
+        }
+        static void Collect(Transform t, Type type, List<Object> r, bool inactive)
         {
             GameObject go = t.gameObject;
-            if (!go.activeInHierarchy) return;
+            if (go.m_Destroyed || !inactive && !go.activeInHierarchy) return;
             if (type.IsInstanceOfType(go)) r.Add(go);
             foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c)) r.Add(c);
-            foreach (Transform ch in t.m_Children.ToArray()) Collect(ch, type, r);
+            foreach (Transform ch in t.m_Children.ToArray()) Collect(ch, type, r, inactive);
         }
     }
 
@@ -83,11 +84,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject != null ? m_GameObject.transform : null; } }
         public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(string t) { return m_GameObject.GetComponent(t); }
         public Component[] GetComponents(Type t) { return m_GameObject.GetComponents(t); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public void GetComponents<T>(List<T> r) { m_GameObject.GetComponents(r); }
@@ -104,16 +102,5 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool inactive, List<T> r) { m_GameObject.GetComponentsInChildren(inactive, r); }
         public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public Component[] GetComponentsInParent(Type t, bool inactive = false) { return m_GameObject.GetComponentsInParent(t, inactive); }
-        public T[] GetComponentsInParent<T>(bool inactive = false) { return m_GameObject.GetComponentsInParent<T>(inactive); }
-        public void GetComponentsInParent<T>(bool inactive, List<T> r) { m_GameObject.GetComponentsInParent(inactive, r); }
-        public void SendMessage(string m) { m_GameObject.SendMessage(m); }
-        public void SendMessage(string m, object v) { m_GameObject.SendMessage(m, v); }
-        public void SendMessage(string m, object v, SendMessageOptions o) { m_GameObject.SendMessage(m, v, o); }
-        public void SendMessage(string m, SendMessageOptions o) { m_GameObject.SendMessage(m, null, o); }
-        public void BroadcastMessage(string m) { m_GameObject.BroadcastMessage(m); }
-        public void BroadcastMessage(string m, object v) { m_GameObject.BroadcastMessage(m, v); }
-        public void BroadcastMessage(string m, object v, SendMessageOptions o) { m_GameObject.BroadcastMessage(m, v, o); }
-        public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(m, v, o); }
     }
 }

@@ -11,16 +11,8 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int index) { m_Name = name; m_Index = index; }
         public string name { get { return m_Name; } }
         public int buildIndex { get { return m_Index; } }
-        public string path { get { return "Assets/" + m_Name + ".unity"; } }
         public bool isLoaded { get { return m_Name != null; } }
         public bool IsValid() { return m_Name != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (Transform t in Engine.s_Roots) if (t.gameObject.scene.name == m_Name) r.Add(t.gameObject);
-            return r.ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.m_Name == b.m_Name && a.m_Index == b.m_Index; }
         public static bool operator !=(Scene a, Scene b) { return !(a == b); }
         public override bool Equals(object o) { return o is Scene && (Scene)o == this; }
@@ -35,11 +27,7 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
         internal static void Reset() { s_Active = new Scene("Main", 0); s_Names = new List<string> { "Main" }; sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return s_Names.Count; } }
         public static Scene GetActiveScene() { return s_Active; }
-        public static bool SetActiveScene(Scene s) { Scene old = s_Active; s_Active = s; if (activeSceneChanged != null) activeSceneChanged(old, s); return true; }
-        public static Scene GetSceneAt(int i) { return s_Active; }
         public static Scene GetSceneByName(string n) { return n == s_Active.name ? s_Active : new Scene(); }
         static Scene Named(string n) { int i = s_Names.IndexOf(n); if (i < 0) { s_Names.Add(n); i = s_Names.Count - 1; } return new Scene(n, i); }
         static Scene Indexed(int i) { while (s_Names.Count <= i) s_Names.Add("Scene" + s_Names.Count); return new Scene(s_Names[i], i); }
@@ -47,12 +35,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int index, LoadSceneMode mode = LoadSceneMode.Single) { Activate(Indexed(index), mode); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single) { return Async(Named(name), mode); }
         public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode = LoadSceneMode.Single) { return Async(Indexed(index), mode); }
-        public static AsyncOperation UnloadSceneAsync(string name)
-        {
-            AsyncOperation op = new AsyncOperation();
-            Engine.s_Tickers.Add(() => { if (sceneUnloaded != null) sceneUnloaded(GetSceneByName(name)); op.Finish(); return false; });
-            return op;
-        }
         static AsyncOperation Async(Scene s, LoadSceneMode mode)
         {
             AsyncOperation op = new AsyncOperation();

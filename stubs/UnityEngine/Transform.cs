@@ -49,7 +49,7 @@ namespace UnityEngine
             for (Transform t = p; t != null; t = t.m_Parent) if (t == this) { Debug.LogError("SetParent: the new parent is a child of " + name); return; }
             bool was = gameObject.activeInHierarchy;
             Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
-            if (m_Parent != null) m_Parent.m_Children.Remove(this); else Engine.s_Roots.Remove(this);
+            if (m_Parent != null) m_Parent.m_Children.RemoveRef(this); else Engine.s_Roots.RemoveRef(this);
             m_Parent = (object)p != null && p.m_Destroyed ? null : p;
             if (m_Parent != null) m_Parent.m_Children.Add(this); else Engine.s_Roots.Add(this);
             if (worldPositionStays)
@@ -68,13 +68,9 @@ namespace UnityEngine
         public int GetSiblingIndex() { return Siblings.IndexOf(this); }
         public void SetSiblingIndex(int i)
         {
-            List<Transform> s = Siblings; s.Remove(this);
+            List<Transform> s = Siblings; s.RemoveRef(this);
             s.Insert(Mathf.Clamp(i, 0, s.Count), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
         public Transform Find(string path)
         {
             if (path == null) return null;
@@ -92,13 +88,8 @@ namespace UnityEngine
         public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return localToWorldMatrix.MultiplyVector(v); }
-        public Vector3 InverseTransformVector(Vector3 v) { return worldToLocalMatrix.MultiplyVector(v); }
 
         public void Translate(Vector3 d) { Translate(d, Space.Self); }
         public void Translate(Vector3 d, Space s) { position += s == Space.World ? d : TransformDirection(d); }
@@ -120,11 +111,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (s == Space.Self) localRotation = m_LocalRotation * q; else rotation = q * rotation;
         }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point); rotation = q * rotation;
-        }
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 up) { LookAt(target.position, up); }
         public void LookAt(Vector3 p) { LookAt(p, Vector3.up); }
@@ -144,11 +130,8 @@ namespace UnityEngine
 
     public partial class RectTransform : Transform
     {
-        public enum Edge { Left, Right, Top, Bottom }
         public enum Axis { Horizontal, Vertical }
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_AnchoredPosition, m_SizeDelta = new Vector2(100, 100), m_Pivot = new Vector2(0.5f, 0.5f);
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
-        public static event ReapplyDrivenProperties reapplyDrivenProperties;
 
         Rect ParentRect { get { RectTransform p = m_Parent as RectTransform; return p != null ? p.rect : new Rect(); } }
         Vector2 RefPoint
@@ -176,7 +159,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; Changed(); } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; Changed(); } }
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; Changed(); } }
-        public Vector3 anchoredPosition3D { get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); } set { m_AnchoredPosition = value; m_LocalPosition.z = value.z; Changed(); } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; Changed(); } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; Changed(); } }
         public Vector2 offsetMin
@@ -195,16 +177,6 @@ namespace UnityEngine
             sd[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
             sizeDelta = sd;
         }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int i = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float a = end ? 1 : 0;
-            Vector2 mn = m_AnchorMin, mx = m_AnchorMax, sd = m_SizeDelta, ap = m_AnchoredPosition;
-            mn[i] = a; mx[i] = a; sd[i] = size;
-            ap[i] = end ? -inset - size * (1 - m_Pivot[i]) : inset + size * m_Pivot[i];
-            m_AnchorMin = mn; m_AnchorMax = mx; m_SizeDelta = sd; m_AnchoredPosition = ap; Changed();
-        }
         public void GetLocalCorners(Vector3[] c)
         {
             Rect r = rect;
@@ -215,6 +187,5 @@ namespace UnityEngine
             GetLocalCorners(c); Matrix4x4 m = localToWorldMatrix;
             for (int i = 0; i < 4; i++) c[i] = m.MultiplyPoint(c[i]);
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }
