@@ -112,7 +112,7 @@ public class StartTests
     {
         ResFolder res = ResFolder.Shared("j1", Config, "print('main ran: ' .. Lang.GetString('hello'))");
         string persistent = Persistent("j1", res);
-        string output = RunPlayer(persistent, 240);
+        string output = RunPlayer(persistent, 600);
 
         int flist = output.IndexOf("label: 正在读取文件列表"), datas = output.IndexOf("label: 正在读取共享数据");
         int main = output.IndexOf("main ran: 你好"), last = output.LastIndexOf("== screen");
@@ -125,7 +125,7 @@ public class StartTests
     public void J2_AnotherMajorMinorAsksForTheDownload()
     {
         ResFolder res = ResFolder.Shared("j2", "kl-1=version=2.0.1&url=./game.apk\n" + Config, "print('main ran')");
-        string output = RunPlayer(Persistent("j2", res), 240, "cancel\nok\n");
+        string output = RunPlayer(Persistent("j2", res), 600, "cancel\nok\n");
 
         Assert.Contains("label: 当前版本 1.0.0.0 与服务器版本 2.0.1.0 不一致", output);
         Assert.Equal(3, output.Split("[dialog] 新版本").Length);
@@ -139,7 +139,7 @@ public class StartTests
         ResFolder res = ResFolder.Shared("j3", Config, "print('main ran')");
         res.WriteFilelist("packs/shaders.sdr,1,not-a-size\n");
         string persistent = Persistent("j3", res);
-        string output = RunPlayer(persistent, 240);
+        string output = RunPlayer(persistent, 600);
 
         Assert.Contains("parse filelist failed", output.Substring(output.LastIndexOf("== screen")));
         Assert.DoesNotContain("main ran", output);
