@@ -45,7 +45,7 @@ namespace UnityEngine
             Time.BeginFrame();
             Application.FlushLogs();
             Engine.RunStarts();
-            while (Time.s_FixedTime <= Time.s_Time)
+            while (Time.s_FixedTime <= Time.s_Time && Time.fixedDeltaTime > 0)
             {
                 Time.s_InFixed = true;
                 Engine.Each(Engine.Msg.FixedUpdate, true);
@@ -76,7 +76,7 @@ namespace UnityEngine
         internal static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
-        internal static List<Object> s_Assets = new List<Object>();
+        internal static AssetList s_Assets = new AssetList();
         internal static List<Func<bool>> s_Tickers = new List<Func<bool>>();
 
         internal enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnPreRender, OnPostRender, OnApplicationPause, OnApplicationFocus, OnApplicationQuit, OnTransformParentChanged, Count }
@@ -145,8 +145,12 @@ namespace UnityEngine
         }
         internal static void StepCoroutines(int phase)
         {
-            foreach (Coroutine c in s_Coroutines.ToArray())
-                if (c.Ready(phase) && !c.m_Owner.m_Destroyed) c.Step();
+            for (bool any = true; any;)
+            {
+                any = false;
+                foreach (Coroutine c in s_Coroutines.ToArray())
+                    if (c.Ready(phase) && !c.m_Owner.m_Destroyed) { c.Step(); any = true; }
+            }
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
         internal static void Tick()
@@ -255,6 +259,7 @@ namespace UnityEngine
                 Transform t = go.transform;
                 if (t.m_Parent != null) t.m_Parent.m_Children.RemoveRef(t); else s_Roots.RemoveRef(t);
                 foreach (GameObject g in tree) MarkDestroyed(g);
+                s_Assets.RemoveRef(go);
                 return;
             }
             Component c = obj as Component;
@@ -288,6 +293,21 @@ namespace UnityEngine
                 if (mb != null) { foreach (Coroutine co in mb.m_Coroutines.ToArray()) co.Stop(); s_Behaviours.RemoveRef(mb); }
             }
             go.m_Destroyed = true;
+        }
+    }
+
+    internal class AssetList
+    {
+        List<WeakReference<Object>> m_List = new List<WeakReference<Object>>();
+        internal void Add(Object o) { lock (m_List) { if (m_List.Count > 1024 && (m_List.Count & 1023) == 0) RemoveAll(x => false); m_List.Add(new WeakReference<Object>(o)); } }
+        internal void Clear() { lock (m_List) m_List.Clear(); }
+        internal void RemoveRef(Object o) { RemoveAll(x => ReferenceEquals(x, o)); }
+        internal void RemoveAll(Predicate<Object> p) { lock (m_List) m_List.RemoveAll(w => { Object o; return !w.TryGetTarget(out o) || p(o); }); }
+        internal Object[] ToArray()
+        {
+            List<Object> r = new List<Object>(); Object o;
+            lock (m_List) foreach (WeakReference<Object> w in m_List) if (w.TryGetTarget(out o)) r.Add(o);
+            return r.ToArray();
         }
     }
 

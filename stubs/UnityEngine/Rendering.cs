@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public sealed partial class Font : Object
     {
-        public static event Action<Font> textureRebuilt;
         HashSet<long> m_Requested = new HashSet<long>();
         public int fontSize { get; internal set; } = 16;
         public bool dynamic { get { return true; } }
@@ -29,9 +28,7 @@ namespace UnityEngine
         public void RequestCharactersInTexture(string characters, int size, FontStyle style)
         {
             if (characters == null) return;
-            bool added = false;
-            foreach (char c in characters) added |= m_Requested.Add(Key(c, size == 0 ? fontSize : size, style));
-            if (added && m_Requested.Count > 4096) { m_Requested.Clear(); foreach (char c in characters) m_Requested.Add(Key(c, size == 0 ? fontSize : size, style)); Action<Font> r = textureRebuilt; if (r != null) r(this); }
+            foreach (char c in characters) m_Requested.Add(Key(c, size == 0 ? fontSize : size, style));
         }
         public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
