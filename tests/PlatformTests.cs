@@ -1,13 +1,10 @@
-// Tests of the platform stand-ins as the client joins them (purchases, ads, download dialog), Lang, LocalConfig and the loading panel.
+// Tests of the platform stand-ins as the client joins them (ads, download dialog; purchases: ClientTests), Lang, LocalConfig and the loading panel.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Core.Purchaser;
-using SLua;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class PlatformTestHost : MonoBehaviour { }
@@ -35,55 +32,6 @@ public class PlatformTests : IDisposable
     }
 
     void OnLog(string msg, string stack, LogType type) { _logs.Add(msg); }
-
-    static void ResetPurchaser()
-    {
-        typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(Purchaser).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(Purchaser).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
-    [Fact]
-    public void Purchase_AnswersUnpaid_AndRestoreIsNotOnThisPlatform()
-    {
-        ResetPurchaser();
-        LuaSvr.Open();
-        try
-        {
-            LuaSvr.State.DoString("return {'gold', 'gems'}, {'vip'}");
-            var consumables = new LuaTable(LuaSvr.L, -2);
-            var unconsumables = new LuaTable(LuaSvr.L, -1);
-            LuaSvr.State.Pop(2);
-
-            var paid = new List<string>();
-            Purchaser p = Purchaser.Instance;
-            p.OnPurchaserSuc = id => paid.Add(id);
-            p.InitializePurchasing(consumables, unconsumables, "pubkey");
-            Assert.Contains("OnInitialized: PASS", _logs);
-
-            p.BuyProductID("gems");
-            Assert.Empty(paid);
-            Assert.Contains(_logs, l => l.StartsWith("OnPurchaseFailed: FAIL. Product: 'gems'") && l.Contains("PurchasingUnavailable"));
-
-            p.BuyProductID("nothing");
-            Assert.Contains(_logs, l => l.StartsWith("BuyProductID: FAIL."));
-
-            p.RestorePurchases();
-            Assert.Contains(_logs, l => l.StartsWith("RestorePurchases FAIL. Not supported on this platform."));
-
-            // Only a test's own delivery goes through to ProcessPurchase; the Purchaser still checks the id.
-            Assert.Equal(PurchaseProcessingResult.Complete, UnityPurchasing.DeliverForTest("vip"));
-            Assert.Equal(new[] { "vip" }, paid);
-            UnityPurchasing.DeliverForTest("stolen");
-            Assert.Equal(new[] { "vip" }, paid);
-            Assert.Contains(_logs, l => l.Contains("Unrecognized product: 'stolen'"));
-        }
-        finally
-        {
-            ResetPurchaser();
-            LuaSvr.Close();
-        }
-    }
 
     UnityAdManager StartAds()
     {

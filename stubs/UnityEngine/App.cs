@@ -166,7 +166,7 @@ namespace UnityEngine
 
     internal static partial class Engine
     {
-        static partial void ResetPartial()
+        internal static void ResetState()
         {
             Screen.Reset(); QualitySettings.Reset(); LightmapSettings.Reset(); RenderSettings.Reset();
             SceneManagement.SceneManager.Reset(); Resources.Reset(); AssetBundle.Reset(); Camera.Reset(); Shader.Reset();

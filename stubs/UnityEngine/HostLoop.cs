@@ -83,8 +83,6 @@ namespace UnityEngine
         static Dictionary<Type, MethodInfo[]> s_Methods = new Dictionary<Type, MethodInfo[]>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        static partial void ResetPartial();
-        internal static void ResetState() { ResetPartial(); }
 
         internal static MethodInfo FindMethod(Type t, string name)
         {
@@ -321,13 +319,13 @@ namespace UnityEngine
 
     public static partial class Time
     {
-        internal static float s_Time, s_Delta, s_Unscaled, s_UnscaledTime, s_FixedTime, s_LevelLoadTime;
+        internal static float s_Time, s_Delta, s_Unscaled, s_UnscaledTime, s_FixedTime;
         internal static int s_Frame;
         internal static bool s_InFixed;
         static Stopwatch s_Clock = Stopwatch.StartNew();
         internal static void Reset()
         {
-            s_Time = s_Delta = s_Unscaled = s_UnscaledTime = s_FixedTime = s_LevelLoadTime = 0; s_Frame = 0; s_InFixed = false;
+            s_Time = s_Delta = s_Unscaled = s_UnscaledTime = s_FixedTime = 0; s_Frame = 0; s_InFixed = false;
             timeScale = 1; fixedDeltaTime = 0.02f; s_Clock.Restart();
         }
         internal static void BeginFrame()

@@ -24,11 +24,8 @@ namespace UnityEngine.SceneManagement
         static Scene s_Active = new Scene("Main", 0);
         static List<string> s_Names = new List<string> { "Main" };
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-        internal static void Reset() { s_Active = new Scene("Main", 0); s_Names = new List<string> { "Main" }; sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void Reset() { s_Active = new Scene("Main", 0); s_Names = new List<string> { "Main" }; sceneLoaded = null; }
         public static Scene GetActiveScene() { return s_Active; }
-        public static Scene GetSceneByName(string n) { return n == s_Active.name ? s_Active : new Scene(); }
         static Scene Named(string n) { int i = s_Names.IndexOf(n); if (i < 0) { s_Names.Add(n); i = s_Names.Count - 1; } return new Scene(n, i); }
         static Scene Indexed(int i) { while (s_Names.Count <= i) s_Names.Add("Scene" + s_Names.Count); return new Scene(s_Names[i], i); }
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) { Activate(Named(name), mode); }
@@ -51,9 +48,7 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 foreach (Transform t in Engine.s_Roots.ToArray()) if (!t.gameObject.m_DontDestroy) Engine.DestroyNow(t.gameObject);
-                Scene old = s_Active; s_Active = s; Time.s_LevelLoadTime = Time.s_Time;
-                if (sceneUnloaded != null) sceneUnloaded(old);
-                if (activeSceneChanged != null) activeSceneChanged(old, s);
+                s_Active = s;
             }
             if (sceneLoaded != null) sceneLoaded(s, mode);
         }
