@@ -231,6 +231,7 @@ public class AssetsTests : IDisposable
         Assert.Equal(1, waited);
         Assert.True(pack.IsDone);
         Assert.Equal("data/t7gone.txt", DownloadHelper.GetErrorItem(pack.AllItems).RelPathname);
+        Assert.StartsWith("Couldn't open file", DownloadHelper.GetErrorItem(pack.AllItems).Error);
         Assert.Equal("ok", DownloadHelper.FindItem(pack.AllItems, "t7ok").Text);
         Assert.Equal(1, fired);
         Assert.Equal((24, 12), (dyn.Texture.width, dyn.Texture.height));

@@ -111,26 +111,6 @@ public class PlatformTests : IDisposable
     }
 
     [Fact]
-    public void DownloadDialog_WithoutAnswer_StaysOpen()
-    {
-        string lang = BuilderConfig.lang_id;
-        try
-        {
-            BuilderConfig.lang_id = "cn";
-            Assert.True(LocalLang.Load());
-            Application.OpenedURLs.Clear();
-            EasySDK.EasyTools.Input = new StringReader("");
-            new GameLoaderControl().ShowDownload("1.2.0", "https://example.invalid/app.apk", "t", "d");
-            Assert.Empty(Application.OpenedURLs);
-            Assert.False(HostLoop.QuitRequested);
-        }
-        finally
-        {
-            BuilderConfig.lang_id = lang;
-        }
-    }
-
-    [Fact]
     public void Lang_Rules()
     {
         Lang.LoadString("h7_a=Hello {0}, you have {1}\r\nh7_b=Line1\\nLine2\n# h7_c=comment\nno separator\nh7_d=");

@@ -11,6 +11,7 @@ public class WWWLoader
     protected string _url;
     protected WWW _www;
     bool _reported;
+    string _disposed_error = "disposed";
 
     public WWWLoader(string url)
     {
@@ -51,7 +52,7 @@ public class WWWLoader
 
     public virtual string Error
     {
-        get { return _www == null ? "disposed" : _www.error; }
+        get { return _www == null ? _disposed_error : _www.error; }
     }
 
     public bool HasError
@@ -78,6 +79,11 @@ public class WWWLoader
     {
         if (_www != null)
         {
+            // A finished download's result (its error, or none) stays readable once its data is freed.
+            if (_www.isDone)
+            {
+                _disposed_error = Error;
+            }
             _www.Dispose();
             _www = null;
         }
@@ -148,7 +154,7 @@ public class WWWLoaderEx : WWWLoader
         get
         {
             string err = base.Error;
-            if (string.IsNullOrEmpty(err) && _size > 0 && _www.isDone && _www.bytes.Length != _size)
+            if (string.IsNullOrEmpty(err) && _size > 0 && _www != null && _www.isDone && _www.bytes.Length != _size)
             {
                 err = string.Format("size mismatch, expected:{0}, loaded:{1}", _size, _www.bytes.Length);
             }
