@@ -54,25 +54,6 @@ public class AssetsTests : IDisposable
 
     static string Png(int w, int h) { return Convert.ToBase64String(new Texture2D(w, h).EncodeToPNG()); }
 
-    // An atlas: "info" (num_tex, num_sprites, then name, tex_idx, rect, pivot, border) and "tex_0".
-    static byte[] Atlas(params (string name, float w, float h)[] sprites)
-    {
-        var ms = new MemoryStream();
-        var bw = new BinaryWriter(ms);
-        bw.Write(1); bw.Write(sprites.Length);
-        float x = 0;
-        foreach (var s in sprites)
-        {
-            bw.Write(s.name); bw.Write(0);
-            bw.Write(x); bw.Write(0f); bw.Write(s.w); bw.Write(s.h);
-            bw.Write(s.w / 2); bw.Write(s.h / 2);
-            bw.Write(0f); bw.Write(0f); bw.Write(0f); bw.Write(0f);
-            x += s.w;
-        }
-        bw.Flush();
-        return Zip("info.bytes", Convert.ToBase64String(ms.ToArray()), "tex_0.png", Png(64, 16));
-    }
-
     // A mono 16-bit wav of the given samples at 8000 Hz.
     static string Wav(int samples)
     {
@@ -133,7 +114,7 @@ public class AssetsTests : IDisposable
             { "icons/t7pic.ab", Zip("main.png", Png(40, 20)) },
             { "icons/t7tex.ab", Zip("main.png", Png(8, 4)) },
             { "icons/t7dyn.ab", Zip("main.png", Png(12, 6)) },
-            { "atlas/t7atl.ab", Atlas(("a", 32, 16), ("b", 8, 8)) },
+            { "atlas/t7atl.ab", ResourceTests.AtlasBundle(("a", 32, 16), ("b", 8, 8)) },
             { "data/ui/ui_t7.ab", Zip("deps.txt", "atlas=t7atl\ntexs=t7tex\n", "main.prefab", "GameObject panel\n  GameObject label\n") },
             { "prefab/go_t7box.ab", Zip("main.prefab", "GameObject box\n  active false\n") },
             { "sound/ac_7.ab", Zip("main.wav", Wav(800)) },
@@ -181,7 +162,13 @@ public class AssetsTests : IDisposable
         dyn.AddListener(() => dyn_fired++);
         dyn.Load("t7dyn", false);
         Assert.Null(dyn.Texture);
-        Frames(() => ui != null && waited > 0 && bundle_waited > 0 && dyn_fired > 0);
+        // An image by its http url (a head picture), over loopback.
+        File.WriteAllBytes(Path.Combine(_dir, "head.png"), Convert.FromBase64String(Png(5, 7)));
+        var server = new LoopbackServer(_dir);
+        var head = new DynTexture(server.Url + "head.png");
+        Frames(() => ui != null && waited > 0 && bundle_waited > 0 && dyn_fired > 0 && head.IsDone);
+        server.Dispose();
+        Assert.Equal((5, 7), (head.Texture.width, head.Texture.height));
 
         Assert.Equal("ui_t7", ui.name);
         Assert.Equal("label", ui.transform.GetChild(0).name);

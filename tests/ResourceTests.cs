@@ -55,7 +55,7 @@ public class ResourceTests : IDisposable
     }
 
     // An atlas bundle: "info" in the AtlasInfo layout and one texture "tex_0".
-    static byte[] AtlasBundle(params (string name, float w, float h)[] sprites)
+    internal static byte[] AtlasBundle(params (string name, float w, float h)[] sprites)
     {
         var ms = new MemoryStream();
         var bw = new BinaryWriter(ms);

@@ -289,7 +289,8 @@ namespace resource
 
                     // 请求重新下载 (较旧版本缓存出错)
                     loader.Dispose();
-                } while (CacheManager.ReportCacheError(info));
+                    // The retry fetches from the list's own (server) url, not the cached copy that failed.
+                } while (CacheManager.ReportCacheError(info) && (cfg.url = info.GetDownloadUrl()) != null);
 
                 if (loader.HasError)
                 {
