@@ -126,28 +126,11 @@ public class CoreLoaderTests
     [Fact]
     public void WWWLoaderEx_SizeMismatchAndHttpErrors_OverLoopback()
     {
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string url = "http://127.0.0.1:" + port + "/";
-        var http = new System.Net.HttpListener();
-        http.Prefixes.Add(url);
-        http.Start();
-        new Thread(() =>
-        {
-            try
-            {
-                for (; ; )
-                {
-                    var ctx = http.GetContext();
-                    if (ctx.Request.Url.AbsolutePath == "/f.ab") ctx.Response.OutputStream.Write(new byte[5], 0, 5);
-                    else ctx.Response.StatusCode = 404;
-                    ctx.Response.Close();
-                }
-            }
-            catch (Exception) { }
-        }) { IsBackground = true }.Start();
+        string root = Path.Combine(Path.GetTempPath(), "core_http_" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(root);
+        File.WriteAllBytes(Path.Combine(root, "f.ab"), new byte[5]);
+        var http = new LoopbackServer(root);
+        string url = http.Url;
         try
         {
             var ok = new WWWLoaderEx(url + "f.ab", 5);
@@ -166,7 +149,7 @@ public class CoreLoaderTests
         }
         finally
         {
-            http.Stop();
+            http.Dispose();
         }
     }
 }
