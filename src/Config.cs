@@ -82,6 +82,11 @@ public class Config : MonoBehaviour
     public bool trace_ui_create = false;
 
     /// <summary>
+    /// 预览版本号，0表示非预览
+    /// </summary>
+    public int preview_version = 0;
+
+    /// <summary>
     /// Call before using other settings: outside the editor it overrides the inspector values with
     /// fixed build defaults.
     /// </summary>

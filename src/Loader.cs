@@ -10,7 +10,7 @@ public class Loader : ILoader
 {
     public GameObject GetBundleObj(string config)
     {
-        var bundle = BundleManager.GetBundle<UIBundle2>(config, false);
+        var bundle = BundleManager.GetBundle<UIBundle2>(config, true);
         var go = bundle.BuildByName("main");
         go.name = config;
         return go;

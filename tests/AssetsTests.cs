@@ -116,6 +116,7 @@ public class AssetsTests : IDisposable
             { "icons/t7dyn.ab", Zip("main.png", Png(12, 6)) },
             { "atlas/t7atl.ab", ResourceTests.AtlasBundle(("a", 32, 16), ("b", 8, 8)) },
             { "data/ui/ui_t7.ab", Zip("deps.txt", "atlas=t7atl\ntexs=t7tex\n", "main.prefab", "GameObject panel\n  GameObject label\n") },
+            { "data/ui/ui_t7now.ab", Zip("main.prefab", "GameObject panel\n  GameObject now\n") },
             { "prefab/go_t7box.ab", Zip("main.prefab", "GameObject box\n  active false\n") },
             { "sound/ac_7.ab", Zip("main.wav", Wav(800)) },
             { "data/t7.txt", Encoding.UTF8.GetBytes("hello t7") },
@@ -145,6 +146,9 @@ public class AssetsTests : IDisposable
         Assert.NotSame(prefab, copy);
         Assert.Equal(800, clip.samples);
         Assert.Equal(0.1f, clip.length, 4);
+
+        // A UI bundle that nothing has loaded yet, built at once.
+        Assert.Equal("now", loader.GetBundleObj("ui_t7now").transform.GetChild(0).name);
 
         // A UI bundle loaded over frames, with its atlas and texture dependencies; a pack and the waits.
         loader.GetBundleObj("ui_t7", go => ui = go);

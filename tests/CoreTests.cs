@@ -364,7 +364,9 @@ public class CoreStoreTests
             cfg.tex_quality = 2;
             cfg.trace_ui = true;
             cfg._ly_name = "a&b=c d";
-            cfg.SaveConfig();
+            App.config = cfg;
+            BaseApp.PreviewVersion = 3;   // saves the config
+            Assert.True(BaseApp.IsPreview);
             MyPlayerPrefs.Save();
             Assert.True(File.Exists(path));
 
@@ -383,9 +385,12 @@ public class CoreStoreTests
             Assert.Equal(2, cfg2.tex_quality);
             Assert.True(cfg2.trace_ui);
             Assert.Equal("a&b=c d", cfg2._ly_name);
+            App.config = cfg2;
+            Assert.Equal(3, BaseApp.PreviewVersion);
         }
         finally
         {
+            App.config = null;
             MyPlayerPrefs.Load(path + ".none");
             File.Delete(path);
         }
