@@ -158,9 +158,7 @@ namespace SLua
 
         public static void pushValue(IntPtr l, bool v) { LuaSvr.Get(l).PushBoolean(v); }
         public static void pushValue(IntPtr l, int v) { LuaSvr.Get(l).PushInteger(v); }
-        public static void pushValue(IntPtr l, long v) { LuaSvr.Get(l).PushInteger(v); }
         public static void pushValue(IntPtr l, float v) { LuaSvr.Get(l).PushNumber(v); }
-        public static void pushValue(IntPtr l, double v) { LuaSvr.Get(l).PushNumber(v); }
         public static void pushValue(IntPtr l, char v) { LuaSvr.Get(l).PushInteger(v); }
         public static void pushValue(IntPtr l, string v) { LuaSvr.PushStr(LuaSvr.Get(l), v); }
         public static void pushValue(IntPtr l, object v) { pushObject(LuaSvr.Get(l), v); }

@@ -148,13 +148,6 @@ return H";
             return Lua.FromIntPtr(l);
         }
 
-        // Registers f as the global `name`, called with the binding convention (true + results, or false + message).
-        public static void Register(string name, LuaCSFunction f)
-        {
-            PushWrapped(State, f);
-            State.SetGlobal(name);
-        }
-
         // Runs code with args as `...`; returns the error message with its traceback, or null.
         public static string DoString(string code, string chunkname, params object[] args)
         {
@@ -302,8 +295,6 @@ return H";
             }
             return 1;
         }
-
-        internal static int ObjectCount { get { return _objs.Count; } }
     }
 
     public class LuaTable

@@ -13,40 +13,7 @@ namespace UnityEngine
 
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
-        public float scaleFactor = 1f;
         public float referencePixelsPerUnit = 100f;
-        public bool pixelPerfect;
-        public float planeDistance = 100f;
-        public bool overrideSorting;
-        public bool overridePixelPerfect;
-        public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
-
-        public bool isRootCanvas { get { var p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null) root = c;
-                }
-                return root;
-            }
-        }
-
-        public Rect pixelRect
-        {
-            get
-            {
-                if (renderMode == RenderMode.ScreenSpaceCamera && worldCamera != null) return worldCamera.pixelRect;
-                return new Rect(0, 0, Screen.width, Screen.height);
-            }
-        }
 
         public static Material GetDefaultCanvasMaterial()
         {
@@ -59,10 +26,7 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return blocksRaycasts; }
     }
 
     public sealed partial class CanvasRenderer : Component
@@ -71,44 +35,10 @@ namespace UnityEngine
         [NonSerialized] private Mesh m_Mesh;
         [NonSerialized] private Material[] m_Materials = new Material[0];
         [NonSerialized] private Texture m_Texture;
-        public bool cull;
-        public bool hasMoved;
-        public bool cullTransparentMesh;
-
-        public void SetColor(Color color) { m_Color = color; }
-        public Color GetColor() { return m_Color; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
         public float GetAlpha() { return m_Color.a; }
 
-        public float GetInheritedAlpha()
-        {
-            float a = m_Color.a;
-            for (var t = transform; t != null; t = t.parent)
-            {
-                bool stop = false;
-                foreach (var g in t.GetComponents<CanvasGroup>())
-                {
-                    if (!g.enabled) continue;
-                    a *= g.alpha;
-                    if (g.ignoreParentGroups) stop = true;
-                }
-                if (stop) break;
-            }
-            return a;
-        }
-
-        public int absoluteDepth
-        {
-            get
-            {
-                int d = 0;
-                for (var t = transform; t.parent != null; t = t.parent) d += t.GetSiblingIndex() + 1;
-                return d;
-            }
-        }
-
         public void SetMesh(Mesh mesh) { m_Mesh = mesh; }
-        public Mesh GetMesh() { var g = GetComponent<UnityEngine.UI.Graphic>(); if (g != null) g.EnsureCurrent(); return m_Mesh; }
         public void Clear() { m_Mesh = null; }
 
         public int materialCount
@@ -122,12 +52,7 @@ namespace UnityEngine
             if (index >= m_Materials.Length) materialCount = index + 1;
             m_Materials[index] = material;
         }
-
-        public void SetMaterial(Material material, Texture texture) { SetMaterial(material, 0); SetTexture(texture); }
-        public Material GetMaterial() { return GetMaterial(0); }
-        public Material GetMaterial(int index) { return index < m_Materials.Length ? m_Materials[index] : null; }
         public void SetTexture(Texture texture) { m_Texture = texture; }
-        public Texture GetTexture() { return m_Texture; }
     }
 
     public static partial class RectTransformUtility
@@ -166,20 +91,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            if (cam == null) return new Vector2(worldPoint.x, worldPoint.y);
-            return cam.WorldToScreenPoint(worldPoint);
-        }
-
         public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
         {
             var rects = child.GetComponentsInChildren<RectTransform>(false);
@@ -201,8 +112,6 @@ namespace UnityEngine
             b.Encapsulate(vMax);
             return b;
         }
-
-        public static Bounds CalculateRelativeRectTransformBounds(Transform trans) { return CalculateRelativeRectTransformBounds(trans, trans); }
     }
 }
 
@@ -211,8 +120,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public partial class GraphicRaycaster : UnityEngine.EventSystems.BaseRaycaster
     {
-        public bool ignoreReversedGraphics = true;
-
         public override Camera eventCamera
         {
             get

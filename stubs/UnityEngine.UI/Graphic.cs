@@ -12,14 +12,7 @@ namespace UnityEngine
         public Color32 color;
         public Vector2 uv0;
         public Vector2 uv1;
-        public Vector2 uv2;
-        public Vector2 uv3;
         public Vector4 tangent;
-        public static UIVertex simpleVert = new UIVertex
-        {
-            position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f),
-            color = new Color32(255, 255, 255, 255), uv0 = Vector2.zero, uv1 = Vector2.zero
-        };
     }
 }
 
@@ -48,27 +41,6 @@ namespace UnityEngine.UI
         }
 
         public int currentVertCount { get { return m_Positions.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i)
-        {
-            vertex.position = m_Positions[i];
-            vertex.color = m_Colors[i];
-            vertex.uv0 = m_Uv0S[i];
-            vertex.uv1 = m_Uv1S[i];
-            vertex.normal = m_Normals[i];
-            vertex.tangent = m_Tangents[i];
-        }
-
-        public void SetUIVertex(UIVertex vertex, int i)
-        {
-            m_Positions[i] = vertex.position;
-            m_Colors[i] = vertex.color;
-            m_Uv0S[i] = vertex.uv0;
-            m_Uv1S[i] = vertex.uv1;
-            m_Normals[i] = vertex.normal;
-            m_Tangents[i] = vertex.tangent;
-        }
 
         public void FillMesh(Mesh mesh)
         {
@@ -112,17 +84,6 @@ namespace UnityEngine.UI
             AddTriangle(startIndex, startIndex + 1, startIndex + 2);
             AddTriangle(startIndex + 2, startIndex + 3, startIndex);
         }
-
-        public void GetUIVertexStream(List<UIVertex> stream)
-        {
-            stream.Clear();
-            foreach (int i in m_Indices)
-            {
-                var v = new UIVertex();
-                PopulateUIVertex(ref v, i);
-                stream.Add(v);
-            }
-        }
     }
 
     [DisallowMultipleComponent]
@@ -137,14 +98,12 @@ namespace UnityEngine.UI
 
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
         [NonSerialized] private RectTransform m_RectTransform;
         [NonSerialized] private CanvasRenderer m_CanvasRenderer;
         [NonSerialized] private Canvas m_Canvas;
         [NonSerialized] private Mesh m_Mesh;
         [NonSerialized] private bool m_VertsDirty;
         [NonSerialized] private bool m_MaterialDirty;
-        [NonSerialized] private Rect m_BuiltRect;
 
         public static Material defaultGraphicMaterial
         {
@@ -156,8 +115,6 @@ namespace UnityEngine.UI
             get { return m_Color; }
             set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); }
         }
-
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
         public RectTransform rectTransform
         {
@@ -181,8 +138,6 @@ namespace UnityEngine.UI
                 return m_CanvasRenderer;
             }
         }
-
-        public int depth { get { return canvasRenderer.absoluteDepth; } }
 
         public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
 
@@ -231,16 +186,9 @@ namespace UnityEngine.UI
             canvasRenderer.SetTexture(mainTexture);
         }
 
-        // The engine sends no message when a rect changes size, so the mesh is brought up to date when it is read.
-        internal void EnsureCurrent()
-        {
-            if (IsActive() && rectTransform != null && rectTransform.rect != m_BuiltRect) SetVerticesDirty();
-        }
-
         protected virtual void UpdateGeometry()
         {
             var r = rectTransform;
-            if (r != null) m_BuiltRect = r.rect;
             if (r != null && r.rect.width >= 0 && r.rect.height >= 0)
                 OnPopulateMesh(s_VertexHelper);
             else
@@ -275,14 +223,6 @@ namespace UnityEngine.UI
             return rectTransform.rect;
         }
 
-        public virtual void SetNativeSize() { }
-
-        public virtual bool Raycast(Vector2 sp, Camera eventCamera)
-        {
-            if (!IsActive()) return false;
-            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-        }
-
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
 
         protected override void OnEnable()
@@ -298,20 +238,12 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        protected override void OnRectTransformDimensionsChange()
-        {
-            if (gameObject.activeInHierarchy) SetVerticesDirty();
-        }
-
         protected override void OnTransformParentChanged() { m_Canvas = null; SetAllDirty(); }
-        protected override void OnCanvasHierarchyChanged() { m_Canvas = null; }
         protected override void OnDidApplyAnimationProperties() { SetAllDirty(); }
     }
 
     public abstract partial class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-        public bool maskable { get { return m_Maskable; } set { if (value == m_Maskable) return; m_Maskable = value; SetMaterialDirty(); } }
         public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
         public override Material materialForRendering { get { return GetModifiedMaterial(material); } }
     }

@@ -45,16 +45,9 @@ namespace UnityEngine
         [SerializeField] private Texture m_Image;
         [SerializeField] private string m_Tooltip = string.Empty;
 
-        public static GUIContent none = new GUIContent("");
-
         public GUIContent() { }
         public GUIContent(string text) : this(text, null, string.Empty) { }
-        public GUIContent(Texture image) : this(string.Empty, image, string.Empty) { }
-        public GUIContent(string text, Texture image) : this(text, image, string.Empty) { }
-        public GUIContent(string text, string tooltip) : this(text, null, tooltip) { }
-        public GUIContent(Texture image, string tooltip) : this(string.Empty, image, tooltip) { }
         public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
-        public GUIContent(GUIContent src) { text = src.m_Text; image = src.m_Image; tooltip = src.m_Tooltip; }
 
         public string text { get { return m_Text; } set { m_Text = value; } }
         public Texture image { get { return m_Image; } set { m_Image = value; } }
@@ -121,7 +114,6 @@ namespace UnityEngine
 
         // A style with font size 0 uses the default font size, 13.
         internal int effectiveFontSize { get { return fontSize > 0 ? fontSize : 13; } }
-        public float lineHeight { get { return TextMetrics.LineHeight(effectiveFontSize); } }
 
         private Vector2 ContentSize(GUIContent content, float wrapWidth)
         {
@@ -141,15 +133,6 @@ namespace UnityEngine
             float h = fixedHeight > 0 ? fixedHeight : s.y + padding.vertical;
             return new Vector2(w, h);
         }
-
-        public float CalcHeight(GUIContent content, float width)
-        {
-            if (fixedHeight > 0) return fixedHeight;
-            float wrap = wordWrap ? Mathf.Max(1f, width - padding.horizontal) : 0;
-            return ContentSize(content, wrap).y + padding.vertical;
-        }
-
-        public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
 
         public override string ToString() { return "GUIStyle '" + name + "'"; }
     }
@@ -212,16 +195,11 @@ namespace UnityEngine
     public partial class GUI
     {
         private static GUISkin s_Skin;
-        private static Color s_Color = Color.white, s_BackgroundColor = Color.white, s_ContentColor = Color.white;
+        private static Color s_Color = Color.white;
 
         public static Color color { get { return s_Color; } set { s_Color = value; } }
-        public static Color backgroundColor { get { return s_BackgroundColor; } set { s_BackgroundColor = value; } }
-        public static Color contentColor { get { return s_ContentColor; } set { s_ContentColor = value; } }
         public static bool enabled { get; set; } = true;
         public static bool changed { get; set; }
-        public static int depth { get; set; }
-        public static string tooltip { get; set; } = "";
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         public static GUISkin skin
         {
@@ -231,26 +209,18 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            s_Color = s_BackgroundColor = s_ContentColor = Color.white;
+            s_Color = Color.white;
             enabled = true;
             changed = false;
             s_Skin = null;
         }
 
         public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
-        public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
-        public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
         public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
-        public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { GUIRecord.Add("label", content); }
 
         public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
-        public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
-        public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { GUIRecord.Add("box", content); }
-
-        public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-        public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
@@ -262,7 +232,6 @@ namespace UnityEngine
 
         public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
         {
             if (image == null || color.a <= 0f) return;
@@ -274,7 +243,6 @@ namespace UnityEngine
     {
         internal readonly bool height;
         internal readonly float value;
-        internal GUILayoutOption(bool height, float value) { this.height = height; this.value = value; }
     }
 
     // A plain layout: elements go one under another from the top-left corner, at their CalcSize or the size the options give.
@@ -300,28 +268,11 @@ namespace UnityEngine
                     if (o.height) s.y = o.value; else s.x = o.value;
             return GetRect(s.x, s.y);
         }
-
-        public static Rect GetLastRect() { return s_LastRect; }
     }
 
     public partial class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), GUI.skin.label, options); }
-        public static void Label(Texture image, params GUILayoutOption[] options) { Label(new GUIContent(image), GUI.skin.label, options); }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { Label(content, GUI.skin.label, options); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
         public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Label(GUILayoutUtility.GetRect(content, style, options), content, style); }
-
-        public static void Box(string text, params GUILayoutOption[] options) { Box(new GUIContent(text), GUI.skin.box, options); }
-        public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Box(GUILayoutUtility.GetRect(content, style, options), content, style); }
-
-        public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), GUI.skin.button, options); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
-        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(GUILayoutUtility.GetRect(content, style, options), content, style); }
-
-        public static void Space(float pixels) { GUILayoutUtility.GetRect(0, pixels); }
-
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(false, width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(true, height); }
     }
 }

@@ -22,15 +22,6 @@ namespace UnityEngine.Sprites
             Vector4 b = sprite.border;
             return new Vector4((r.xMin + b.x) / tex.width, (r.yMin + b.y) / tex.height, (r.xMax - b.z) / tex.width, (r.yMax - b.w) / tex.height);
         }
-
-        // Sprites made by Sprite.Create are full rects: the drawn rect is the sprite's whole rect, so there is no padding.
-        public static Vector4 GetPadding(Sprite sprite) { return Vector4.zero; }
-
-        public static Vector2 GetMinSize(Sprite sprite)
-        {
-            Vector4 b = sprite.border;
-            return new Vector2(b.x + b.z, b.y + b.w);
-        }
     }
 }
 
@@ -49,9 +40,7 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_FillCenter = true;
         [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [Range(0, 1)] [SerializeField] private float m_FillAmount = 1.0f;
-        [SerializeField] private bool m_FillClockwise = true;
         [SerializeField] private int m_FillOrigin;
-        private float m_AlphaHitTestMinimumThreshold;
 
         protected Image() { }
 
@@ -67,22 +56,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public Sprite overrideSprite
-        {
-            get { return activeSprite; }
-            set { if (m_OverrideSprite == value) return; m_OverrideSprite = value; SetAllDirty(); }
-        }
-
         private Sprite activeSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } }
 
         public Type type { get { return m_Type; } set { if (m_Type == value) return; m_Type = value; SetVerticesDirty(); } }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { if (m_PreserveAspect == value) return; m_PreserveAspect = value; SetVerticesDirty(); } }
-        public bool fillCenter { get { return m_FillCenter; } set { if (m_FillCenter == value) return; m_FillCenter = value; SetVerticesDirty(); } }
-        public FillMethod fillMethod { get { return m_FillMethod; } set { if (m_FillMethod == value) return; m_FillMethod = value; m_FillOrigin = 0; SetVerticesDirty(); } }
-        public float fillAmount { get { return m_FillAmount; } set { value = Mathf.Clamp01(value); if (m_FillAmount == value) return; m_FillAmount = value; SetVerticesDirty(); } }
-        public bool fillClockwise { get { return m_FillClockwise; } set { if (m_FillClockwise == value) return; m_FillClockwise = value; SetVerticesDirty(); } }
-        public int fillOrigin { get { return m_FillOrigin; } set { if (m_FillOrigin == value) return; m_FillOrigin = value; SetVerticesDirty(); } }
-        public float alphaHitTestMinimumThreshold { get { return m_AlphaHitTestMinimumThreshold; } set { m_AlphaHitTestMinimumThreshold = value; } }
 
         public override Texture mainTexture
         {
@@ -105,17 +81,6 @@ namespace UnityEngine.UI
                 float referencePixelsPerUnit = canvas != null ? canvas.referencePixelsPerUnit : 100;
                 return spritePixelsPerUnit / referencePixelsPerUnit;
             }
-        }
-
-        public override void SetNativeSize()
-        {
-            var s = activeSprite;
-            if (s == null) return;
-            float w = s.rect.width / pixelsPerUnit;
-            float h = s.rect.height / pixelsPerUnit;
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(w, h);
-            SetAllDirty();
         }
 
         protected override void OnPopulateMesh(VertexHelper toFill)
@@ -259,22 +224,6 @@ namespace UnityEngine.UI
         {
             get { return m_Texture; }
             set { if (m_Texture == value) return; m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); }
-        }
-
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set { if (m_UVRect == value) return; m_UVRect = value; SetVerticesDirty(); }
-        }
-
-        public override void SetNativeSize()
-        {
-            Texture tex = mainTexture;
-            if (tex == null) return;
-            int w = Mathf.RoundToInt(tex.width * uvRect.width);
-            int h = Mathf.RoundToInt(tex.height * uvRect.height);
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(w, h);
         }
 
         protected override void OnPopulateMesh(VertexHelper vh)

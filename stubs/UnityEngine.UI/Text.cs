@@ -70,7 +70,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Font m_Font;
         [SerializeField] private int m_FontSize = 14;
-        [SerializeField] private FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [SerializeField] private bool m_RichText = true;
         [SerializeField] private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
@@ -101,13 +100,6 @@ namespace UnityEngine.UI
         }
 
         public Font font { get { return m_Font; } set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
-        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle == value) return; m_FontStyle = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment == value) return; m_Alignment = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        public bool supportRichText { get { return m_RichText; } set { if (m_RichText == value) return; m_RichText = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { if (m_HorizontalOverflow == value) return; m_HorizontalOverflow = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { if (m_VerticalOverflow == value) return; m_VerticalOverflow = value; SetVerticesDirty(); SetLayoutDirty(); } }
-        public float lineSpacing { get { return m_LineSpacing; } set { if (m_LineSpacing == value) return; m_LineSpacing = value; SetVerticesDirty(); SetLayoutDirty(); } }
 
         public override Texture mainTexture
         {
@@ -120,17 +112,6 @@ namespace UnityEngine.UI
         }
 
         private string visibleText { get { return m_RichText ? TextMetrics.StripTags(m_Text) : m_Text ?? ""; } }
-
-        public virtual float preferredWidth { get { return TextMetrics.Size(visibleText, m_FontSize, 0, m_LineSpacing).x; } }
-
-        public virtual float preferredHeight
-        {
-            get
-            {
-                float wrap = m_HorizontalOverflow == HorizontalWrapMode.Wrap ? GetPixelAdjustedRect().width : 0;
-                return TextMetrics.Size(visibleText, m_FontSize, wrap, m_LineSpacing).y;
-            }
-        }
 
         // One quad per visible character, laid out in lines inside the rect as the alignment says.
         protected override void OnPopulateMesh(VertexHelper toFill)

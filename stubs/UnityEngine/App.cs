@@ -24,15 +24,9 @@ namespace UnityEngine
         }
         static string S(object m) { return m == null ? "Null" : m.ToString(); }
         public static void Log(object message) { Write(LogType.Log, S(message), null); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogFormat(Object context, string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, S(message), null); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, S(message), null); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace); }
-        public static void LogException(Exception e, Object context) { LogException(e); }
     }
 
     public static partial class Application
@@ -82,7 +76,6 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get { return "1.0"; } }
         public static SystemLanguage systemLanguage
         {
             get

@@ -41,7 +41,6 @@ namespace UnityEngine
             return ab;
         }
         public static AssetBundle LoadFromMemory(byte[] binary) { return Loaded(Parse(binary)); }
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return LoadFromMemoryAsync(binary, 0); }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc)
         {
@@ -54,7 +53,6 @@ namespace UnityEngine
             });
             return r;
         }
-        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return LoadFromMemoryAsync(binary); }
 
         Entry Find(string name, Type type)
         {
@@ -78,29 +76,18 @@ namespace UnityEngine
         void Check() { if (m_Destroyed) throw new MissingReferenceException("The AssetBundle has been unloaded"); }
         public Object mainAsset { get { Check(); Entry e = Find("main", typeof(Object)) ?? (m_Entries.Count > 0 ? m_Entries[0] : null); return e == null ? null : Make(e, typeof(Object)); } }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
         public Object LoadAsset(string name, Type type) { Check(); Entry e = Find(name, type); return e == null ? null : Make(e, type); }
         public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-        public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o); }
         public Object[] LoadAllAssets(Type type)
         {
             Check(); List<Object> r = new List<Object>();
             foreach (Entry e in m_Entries) if (AssetFiles.Fits(e.ext, type)) r.Add(Make(e, type));
             return r.ToArray();
         }
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             AssetBundleRequest r = new AssetBundleRequest();
             Engine.s_Tickers.Add(() => { r.asset = m_Destroyed ? null : LoadAsset(name, type); r.Finish(); return false; });
-            return r;
-        }
-        public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
-        public AssetBundleRequest LoadAllAssetsAsync(Type type)
-        {
-            AssetBundleRequest r = new AssetBundleRequest();
-            Engine.s_Tickers.Add(() => { r.allAssets = m_Destroyed ? new Object[0] : LoadAllAssets(type); r.asset = r.allAssets.Length > 0 ? r.allAssets[0] : null; r.Finish(); return false; });
             return r;
         }
         public void Unload(bool unloadAllLoadedObjects)
@@ -114,6 +101,5 @@ namespace UnityEngine
     public partial class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-        public Object[] allAssets { get; internal set; } = new Object[0];
     }
 }

@@ -83,7 +83,6 @@ namespace UnityEngine
         public RenderTextureFormat format { get; set; }
         public bool autoGenerateMips { get; set; }
         bool m_Created;
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { m_Width = width; m_Height = height; this.depth = depth; this.format = format; Engine.s_Assets.Add(this); }
         public bool Create() { m_Created = true; return true; }
         public void Release() { m_Created = false; }
@@ -190,7 +189,6 @@ namespace UnityEngine
 
     public sealed partial class AnimationClip : Object
     {
-        public float length { get; set; }
     }
 
     public sealed partial class Mesh : Object

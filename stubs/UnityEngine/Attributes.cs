@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal Type[] m_Types;
         public RequireComponent(Type t) { m_Types = new[] { t }; }
-        public RequireComponent(Type t, Type t2) { m_Types = new[] { t, t2 }; }
     }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

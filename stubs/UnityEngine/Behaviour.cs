@@ -26,7 +26,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_OnEnabled;
         internal List<Coroutine> m_Coroutines = new List<Coroutine>();
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -41,22 +40,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo mi = Engine.FindMethod(GetType(), methodName);
-            if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            IEnumerator e = mi.Invoke(this, mi.GetParameters().Length == 0 ? null : new object[] { value }) as IEnumerator;
-            if (e == null) return null;
-            Coroutine c = StartCoroutine(e);
-            if (c != null) c.m_MethodName = methodName;
-            return c;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_Root == routine) c.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_MethodName == methodName) c.Stop(); }
-        public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
-
     }
 
     public partial class YieldInstruction { }
@@ -64,14 +47,12 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal float m_WaitUntil;
         internal int m_LastFrame = -1;
         internal bool m_Done;
-        internal Coroutine(MonoBehaviour owner, IEnumerator e) { m_Owner = owner; m_Root = e; m_Stack.Push(e); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator e) { m_Owner = owner; m_Stack.Push(e); }
         internal void Stop() { m_Done = true; m_Stack.Clear(); m_Wait = null; if (m_Owner != null) m_Owner.m_Coroutines.Remove(this); }
 
         internal bool Ready(int phase)

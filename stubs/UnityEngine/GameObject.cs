@@ -26,8 +26,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
-        public GameObject gameObject { get { return this; } }
-        public Scene scene { get { return m_DontDestroy ? new Scene("DontDestroyOnLoad", -1) : SceneManager.GetActiveScene(); } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy { get { Transform p = transform.m_Parent; return m_ActiveSelf && !m_Destroyed && (p == null ? !m_Asset : p.gameObject.activeInHierarchy); } }
         public void SetActive(bool value)
@@ -44,8 +42,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component GetComponent(Type t) { foreach (Component c in m_Components) if (t.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
         public T GetComponent<T>() { object c = GetComponent(typeof(T)); return c == null ? default(T) : (T)c; }
-        public Component[] GetComponents(Type t) { List<Component> r = new List<Component>(); GetComponents(t, r); return r.ToArray(); }
-        public void GetComponents(Type t, List<Component> r) { r.Clear(); Collect(t, r, false, false, false); }
         public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
         public void GetComponents<T>(List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), false, false, false)) r.Add((T)(object)c); }
 
@@ -53,11 +49,8 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type t, bool inactive) { List<Component> r = Gather(t, true, false, inactive, true); return r.Count > 0 ? r[0] : null; }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool inactive) { object c = GetComponentInChildren(typeof(T), inactive); return c == null ? default(T) : (T)c; }
-        public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
         public Component[] GetComponentsInChildren(Type t, bool inactive) { return Gather(t, true, false, inactive).ToArray(); }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool inactive) { List<T> r = new List<T>(); GetComponentsInChildren(inactive, r); return r.ToArray(); }
-        public void GetComponentsInChildren<T>(List<T> r) { GetComponentsInChildren(false, r); }
         public void GetComponentsInChildren<T>(bool inactive, List<T> r) { r.Clear(); foreach (Component c in Gather(typeof(T), true, false, inactive)) r.Add((T)(object)c); }
         public Component GetComponentInParent(Type t) { List<Component> r = Gather(t, false, true, false, true); return r.Count > 0 ? r[0] : null; }
         public T GetComponentInParent<T>() { object c = GetComponentInParent(typeof(T)); return c == null ? default(T) : (T)c; }
@@ -72,35 +65,6 @@ namespace UnityEngine
             if (!skip) foreach (Component c in m_Components) if (!c.m_Destroyed && t.IsInstanceOfType(c)) { r.Add(c); if (first) return; }
             if (children && !skip) foreach (Transform ch in transform.m_Children) { ch.gameObject.Collect(t, r, true, false, inactive, first); if (first && r.Count > 0) return; }
             if (parents && transform.m_Parent != null) transform.m_Parent.gameObject.Collect(t, r, false, true, inactive, first);
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            bool rooted = name.StartsWith("/");
-            string n = rooted ? name.Substring(1) : name;
-            foreach (Transform t in Engine.s_Roots)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                Transform f = n.IndexOf('/') >= 0 || rooted ? FindPath(t, n) : FindDeep(t, n);
-                if (f != null) return f.gameObject;
-            }
-            return null;
-        }
-        static Transform FindPath(Transform root, string path)
-        {
-            int i = path.IndexOf('/');
-            if ((i < 0 ? path : path.Substring(0, i)) != root.name) return null;
-            if (i < 0) return root;
-            Transform f = root.Find(path.Substring(i + 1));
-            return f != null && f.gameObject.activeInHierarchy ? f : null;
-        }
-        static Transform FindDeep(Transform t, string n)
-        {
-            if (!t.gameObject.activeInHierarchy) return null;
-            if (t.name == n) return t;
-            foreach (Transform c in t.m_Children) { Transform f = FindDeep(c, n); if (f != null) return f; }
-            return null;
         }
     }
 }

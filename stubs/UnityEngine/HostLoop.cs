@@ -34,12 +34,6 @@ namespace UnityEngine
             return n;
         }
 
-        public static void Pause(bool paused)
-        {
-            Engine.Broadcast(Engine.Msg.OnApplicationPause, paused);
-            Engine.Broadcast(Engine.Msg.OnApplicationFocus, !paused);
-        }
-
         public static void RunFrame()
         {
             Time.BeginFrame();
@@ -343,7 +337,5 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
     }
 
-    public partial class UnityException : Exception { public UnityException() { } public UnityException(string m) : base(m) { } }
     public partial class MissingReferenceException : Exception { public MissingReferenceException() { } public MissingReferenceException(string m) : base(m) { } }
-    public partial class MissingComponentException : Exception { public MissingComponentException() { } public MissingComponentException(string m) : base(m) { } }
 }

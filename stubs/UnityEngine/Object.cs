@@ -34,15 +34,8 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return Clone.Of(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone.Of(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone.Of(original, parent, instantiateInWorldSpace, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Of(original, null, false, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone.Of(original, parent, false, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Of(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone.Of(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object { return (T)Clone.Of(original, parent, worldSpace, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone.Of(original, null, false, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone.Of(original, parent, false, position, rotation); }
 
         internal virtual void OnDestroyAsset() { }
         internal virtual long MemorySize() { return 64; }
@@ -86,21 +79,7 @@ namespace UnityEngine
         public override string name { get { return m_GameObject != null ? m_GameObject.name : base.name; } set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public Component GetComponent(Type t) { return m_GameObject.GetComponent(t); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component[] GetComponents(Type t) { return m_GameObject.GetComponents(t); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> r) { m_GameObject.GetComponents(r); }
-        public void GetComponents(Type t, List<Component> r) { m_GameObject.GetComponents(t, r); }
-        public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t); }
-        public Component GetComponentInChildren(Type t, bool inactive) { return m_GameObject.GetComponentInChildren(t, inactive); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool inactive) { return m_GameObject.GetComponentInChildren<T>(inactive); }
-        public Component[] GetComponentsInChildren(Type t) { return m_GameObject.GetComponentsInChildren(t); }
-        public Component[] GetComponentsInChildren(Type t, bool inactive) { return m_GameObject.GetComponentsInChildren(t, inactive); }
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool inactive) { return m_GameObject.GetComponentsInChildren<T>(inactive); }
-        public void GetComponentsInChildren<T>(List<T> r) { m_GameObject.GetComponentsInChildren(false, r); }
-        public void GetComponentsInChildren<T>(bool inactive, List<T> r) { m_GameObject.GetComponentsInChildren(inactive, r); }
-        public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
     }
 }

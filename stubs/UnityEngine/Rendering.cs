@@ -9,29 +9,24 @@ namespace UnityEngine
         public FontStyle style;
         public float width;
         public Rect uv, vert;
-        public int advance { get { return (int)Math.Round(width); } set { width = value; } }
     }
 
     public sealed partial class Font : Object
     {
         HashSet<long> m_Requested = new HashSet<long>();
         public int fontSize { get; internal set; } = 16;
-        public bool dynamic { get { return true; } }
         public Material material { get; set; }
-        public int lineHeight { get { return (int)Math.Ceiling(fontSize * 1.15f); } }
         internal byte[] m_Data;
         public Font() { }
         public Font(string name) { m_Name = name; }
         static long Key(char c, int size, FontStyle style) { return ((long)c << 24) | ((long)(size & 0xFFFF) << 8) | (long)(int)style; }
         public void RequestCharactersInTexture(string characters) { RequestCharactersInTexture(characters, 0, FontStyle.Normal); }
-        public void RequestCharactersInTexture(string characters, int size) { RequestCharactersInTexture(characters, size, FontStyle.Normal); }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style)
         {
             if (characters == null) return;
             foreach (char c in characters) m_Requested.Add(Key(c, size == 0 ? fontSize : size, style));
         }
         public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
-        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
             int s = size == 0 ? fontSize : size;
@@ -128,12 +123,6 @@ namespace UnityEngine
         }
         public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
         public void Render() { Camera prev = current; current = this; Engine.OnGO(gameObject, Engine.Msg.OnPreRender); Engine.OnGO(gameObject, Engine.Msg.OnPostRender); current = prev; }
-        public void CopyFrom(Camera o)
-        {
-            fieldOfView = o.fieldOfView; nearClipPlane = o.nearClipPlane; farClipPlane = o.farClipPlane; orthographic = o.orthographic; orthographicSize = o.orthographicSize;
-            depth = o.depth; clearFlags = o.clearFlags; backgroundColor = o.backgroundColor; cullingMask = o.cullingMask; targetTexture = o.targetTexture; rect = o.rect;
-            transform.position = o.transform.position; transform.rotation = o.transform.rotation;
-        }
     }
 
     public enum LightType { Spot, Directional, Point, Area }
@@ -142,18 +131,13 @@ namespace UnityEngine
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1;
-        public float range { get; set; } = 10;
-        public int cullingMask { get; set; } = -1;
     }
 
     public partial class Renderer : Component
     {
         Material[] m_Shared = new Material[0];
         bool m_Instanced;
-        public bool enabled { get; set; } = true;
         public int lightmapIndex { get; set; } = -1;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public Material sharedMaterial { get { return m_Shared.Length > 0 ? m_Shared[0] : null; } set { m_Shared = new[] { value }; m_Instanced = false; } }
         public Material material { get { Instance(); return sharedMaterial; } set { sharedMaterial = value; m_Instanced = true; } }
         void Instance()
@@ -230,8 +214,5 @@ namespace UnityEngine
             hit = a.Length > 0 ? a[0] : new RaycastHit();
             return a.Length > 0;
         }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 dir, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return Raycast(new Ray(origin, dir), out hit, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 dir, float maxDistance = float.PositiveInfinity, int layerMask = -5) { RaycastHit h; return Raycast(new Ray(origin, dir), out h, maxDistance, layerMask); }
     }
 }

@@ -10,9 +10,6 @@ namespace UnityEngine.SceneManagement
         string m_Name; int m_Index;
         internal Scene(string name, int index) { m_Name = name; m_Index = index; }
         public string name { get { return m_Name; } }
-        public int buildIndex { get { return m_Index; } }
-        public bool isLoaded { get { return m_Name != null; } }
-        public bool IsValid() { return m_Name != null; }
         public static bool operator ==(Scene a, Scene b) { return a.m_Name == b.m_Name && a.m_Index == b.m_Index; }
         public static bool operator !=(Scene a, Scene b) { return !(a == b); }
         public override bool Equals(object o) { return o is Scene && (Scene)o == this; }
@@ -27,11 +24,8 @@ namespace UnityEngine.SceneManagement
         internal static void Reset() { s_Active = new Scene("Main", 0); s_Names = new List<string> { "Main" }; sceneLoaded = null; }
         public static Scene GetActiveScene() { return s_Active; }
         static Scene Named(string n) { int i = s_Names.IndexOf(n); if (i < 0) { s_Names.Add(n); i = s_Names.Count - 1; } return new Scene(n, i); }
-        static Scene Indexed(int i) { while (s_Names.Count <= i) s_Names.Add("Scene" + s_Names.Count); return new Scene(s_Names[i], i); }
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) { Activate(Named(name), mode); }
-        public static void LoadScene(int index, LoadSceneMode mode = LoadSceneMode.Single) { Activate(Indexed(index), mode); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single) { return Async(Named(name), mode); }
-        public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode = LoadSceneMode.Single) { return Async(Indexed(index), mode); }
         static AsyncOperation Async(Scene s, LoadSceneMode mode)
         {
             AsyncOperation op = new AsyncOperation();

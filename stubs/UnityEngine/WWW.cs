@@ -16,7 +16,7 @@ namespace UnityEngine
         volatile bool m_Done;
         byte[] m_Bytes;
         string m_Error;
-        long m_Total = -1, m_Read;
+        long m_Read;
         public string url { get; private set; }
 
         public WWW(string url)
@@ -36,13 +36,12 @@ namespace UnityEngine
                     p = Uri.UnescapeDataString(p);
                     if (p.Length > 2 && p[0] == '/' && p[2] == ':') p = p.Substring(1);
                     if (!File.Exists(p)) { m_Error = "Couldn't open file " + p; return; }
-                    using (FileStream fs = File.OpenRead(p)) { m_Total = fs.Length; m_Bytes = await ReadAll(fs); }
+                    using (FileStream fs = File.OpenRead(p)) m_Bytes = await ReadAll(fs);
                 }
                 else if (u.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || u.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
                     using (HttpResponseMessage resp = await s_Http.GetAsync(u, HttpCompletionOption.ResponseHeadersRead, m_Cancel.Token))
                     {
-                        m_Total = resp.Content.Headers.ContentLength ?? -1;
                         using (Stream s = await resp.Content.ReadAsStreamAsync()) m_Bytes = await ReadAll(s);
                         if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                     }
@@ -66,10 +65,7 @@ namespace UnityEngine
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes ?? new byte[0] : new byte[0]; } }
         public int bytesDownloaded { get { return (int)Interlocked.Read(ref m_Read); } }
-        public float progress { get { return m_Done ? 1 : m_Total > 0 ? Math.Min(1f, (float)Interlocked.Read(ref m_Read) / m_Total) : 0; } }
         public string text { get { return m_Done ? TextAsset.Text(m_Bytes) ?? "" : ""; } }
-        public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); if (m_Done) t.LoadImage(m_Bytes); return t; } }
-        public AssetBundle assetBundle { get { return m_Done && m_Error == null ? AssetBundle.LoadFromMemory(m_Bytes) : null; } }
         public void Dispose() { if (!m_Done) m_Cancel.Cancel(); }
     }
 }
