@@ -1,5 +1,4 @@
 // Stand-in for Unity (UI part, Text and text measuring): not the engine; enough for the client's scripts to run.
-using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 

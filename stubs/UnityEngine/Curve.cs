@@ -1,6 +1,5 @@
 // Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
 using System;
-using System.Collections.Generic;
 namespace UnityEngine
 {
     [Serializable]

@@ -1,7 +1,6 @@
 // Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
 // The host or a test feeds input: Input.mousePosition (settable) and Input.SetTouches(...) (the touches of the
 // coming frame; they are cleared at the end of each frame).
-using System;
 using System.Collections.Generic;
 namespace UnityEngine
 {

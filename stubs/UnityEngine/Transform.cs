@@ -1,5 +1,4 @@
 // Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine

@@ -1,7 +1,6 @@
 // Stand-in for Unity (UnityEngine): not the engine; enough for the client's scripts to run.
 // WWW reads "file:///<absolute path>" (a query string is ignored) and http(s):// URLs on a worker thread; the frame goes on meanwhile.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
