@@ -1,4 +1,4 @@
-// J12, J17, J18, J19, J21, J22, J23: purchases, quality, screens, diagnostics, resource version list, scene load, settings.
+// J12, J17, J18, J19, J21, J22, J23: purchases, quality, screens, diagnostics, resource version list, scene load, settings, app pause.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -389,5 +389,31 @@ public class ClientTests : IDisposable
         Assert.True(BaseApp.IsOutOfPreview(3, 0));
         Assert.True(BaseApp.IsOutOfPreview(3, 4));
         Assert.False(BaseApp.IsOutOfPreview(3, 3));
+    }
+
+    [Fact]
+    public void AppPause_HostMessageReachesBaseApp()
+    {
+        string[] events = { "PrepUpdateEvent", "UpdateEvent", "LateUpdateEvent", "OnGUIEvent", "OnApplicationPauseEvent", "OnApplicationQuitEvent" };
+        object[] saved = events.Select(e => typeof(App).GetField(e, Any).GetValue(null)).ToArray();
+        SetStatic(typeof(App), "OnApplicationPauseEvent", null);
+        Call(null, typeof(BaseApp), "InitEventHandlers");
+        new GameObject("Main").AddComponent<GameLauncher>();
+        int calls = 0;
+        Action listener = () => calls++;
+        BaseApp.OnAppFocusPauseEvent += listener;
+        try
+        {
+            HostLoop.Pause(true);
+            Assert.True(BaseApp.is_app_pause);
+            HostLoop.Pause(false);
+            Assert.False(BaseApp.is_app_pause);
+            Assert.Equal(2, calls);
+        }
+        finally
+        {
+            BaseApp.OnAppFocusPauseEvent -= listener;
+            for (int i = 0; i < events.Length; i++) SetStatic(typeof(App), events[i], saved[i]);
+        }
     }
 }

@@ -34,6 +34,11 @@ namespace UnityEngine
             return n;
         }
 
+        public static void Pause(bool paused)
+        {
+            Engine.Broadcast(Engine.Msg.OnApplicationPause, paused);
+        }
+
         public static void RunFrame()
         {
             Time.BeginFrame();
