@@ -167,6 +167,7 @@ public static class BaseAppLoader
                 }
 
                 _filelist_error = loader.DetailError;
+                loader.Dispose();
                 yield break;
             }
 

@@ -77,7 +77,7 @@ public abstract class CustomRoom : MonoBehaviour {
     /// </summary>
     protected void AddDefaultRoomConfig(Camera c) {
         var config = c.gameObject.AddComponent<RoomConfig>();
-        config.settings = new MyRenderSettings { ambientLight = Color.white };
+        config.settings = new MyRenderSettings { ambientLight = AMBIENT_COLOR };
         config.activeWhenRender = _light.gameObject;
     }
 

@@ -228,6 +228,7 @@ public static class ConfigFileUtils
         string default_ver = null;
         string tgt_path = null;
         string tgt_ver = null;
+        bool matched = false;
         foreach(var pair in dict) 
         {
             string key = pair.Key;
@@ -250,11 +251,11 @@ public static class ConfigFileUtils
                     beg_id = end_id = key;
                 }
                 int beg, end;
-                if(int.TryParse(beg_id, out beg) && int.TryParse(end_id, out end)
+                if(!matched && int.TryParse(beg_id, out beg) && int.TryParse(end_id, out end)
                     && beg <= aid && aid <= end)
                 {
                     ParsePathAndVersion(val, ref tgt_path, ref tgt_ver);
-                    break;
+                    matched = true;
                 }
             }
         }

@@ -255,16 +255,19 @@ public class GameLoaderControl
                     if (www.HasError)
                     {
                         SetLoadingStatus("load www failed:" + rel_pathname);
+                        www.Dispose();
                         yield break;
                     }
                     bytes = www.Bytes;
                     www.Dispose();
                     {
+                        // The data is saved as downloaded; bytes is replaced by its decompressed form below.
+                        byte[] dat_bytes = bytes;
                         writeback_callback = delegate
                         {
                             Log.LogInfo("save lcoal dat, fname:{0}", local_dat_fname);
-                            ZipUtils.DecompressFast(bytes);
-                            File.WriteAllBytes(local_dat_fname, bytes);
+                            ZipUtils.DecompressFast(dat_bytes);
+                            File.WriteAllBytes(local_dat_fname, dat_bytes);
                             local_vi.SetDllVer(remote_version_num);
                         };
                     }
@@ -350,12 +353,14 @@ public class GameLoaderControl
         if (loader.HasError)
         {
             Log.LogInfo("cant load config_str: " + loader.Error);
+            loader.Dispose();
             yield break;
         }
         else
         {
             Config.cfgs = TextParser.ParseIni(loader.Text, null);
             Log.LogInfo("_LoadPlatformConfig, count:{0}, text:\n{1}", Config.cfgs.Count, loader.Text);
+            loader.Dispose();
         }
 
         InitLangConfig();

@@ -23,7 +23,7 @@ public class Loader : ILoader
     public void GetBundleObj(string config, System.Action<GameObject> onLoaded)
     {
         var bundle = BundleManager.GetBundle<UIBundle2>(config, false);
-        bundle.OnLoaded = delegate (BaseBundle bundle3)
+        bundle.OnLoaded += delegate (BaseBundle bundle3)
         {
             var go = bundle.BuildByName("main");
             go.name = config;
@@ -237,7 +237,7 @@ public class Loader : ILoader
         if (FileManager.HasFileInfo(path))
         {
             PrefabBundle bundle = resource.BundleManager.GetBundle<PrefabBundle>(path, true);
-            bundle.OnLoaded = delegate(BaseBundle bundle2)
+            bundle.OnLoaded += delegate(BaseBundle bundle2)
             {
                 GameObject retObj = null;
                 GameObject loadObj = bundle.Prefab;

@@ -63,10 +63,10 @@ public static class mygui_ext
 
 	public static void SetInteractable(this GameObject go, string id, bool interactable)
 	{
-		// FindChild logs when the child is missing, but a null result still throws on the next
-		// line.
+		// FindChild logs when the child is missing; then nothing is set.
 		Selectable cmp = go.FindChild<Selectable>(id, false);
-        cmp.interactable = interactable;
+		if (cmp)
+			cmp.interactable = interactable;
 	}
 
 	public static void SetActiveAndInteractable(this GameObject go, string id, bool active, bool interactable)

@@ -227,4 +227,52 @@ public class AssetsTests : IDisposable
         Assert.Equal(1, fired);
         Assert.Equal((24, 12), (dyn.Texture.width, dyn.Texture.height));
     }
+
+    [Fact]
+    public void LoadCallbacks_EachCallerHeard_EvenAfterOneThrows()
+    {
+        Install(new Dictionary<string, byte[]>
+        {
+            { "data/t7cb.txt", Encoding.UTF8.GetBytes("cb") },
+            { "icons/t7cb.ab", Zip("main.png", Png(4, 4)) },
+            { "data/ui/ui_t7cb.ab", Zip("main.prefab", "GameObject panel\n") },
+        });
+        var item = DownloadManager.GetDownload("data/t7cb.txt");   // not fastest: loaded over frames
+        int heard = 0, first = 0, second = 0;
+        item.SetCallback(i => throw new InvalidOperationException("t7cb"));
+        item.SetCallback(i => heard++);
+        var single = BundleManager.GetBundle<SingleBundle>("t7cb");
+        BundleManager.GetBundle<SingleBundle>("t7cb", b => first++);
+        BundleManager.GetBundle<SingleBundle>("t7cb", b => second++);
+        var loader = new Loader();
+        GameObject ui1 = null, ui2 = null;
+        loader.GetBundleObj("ui_t7cb", go => ui1 = go);
+        loader.GetBundleObj("ui_t7cb", go => ui2 = go);
+        Assert.False(item.IsDone || single.IsDone);
+        Frames(() => item.IsDone && single.IsDone && ui2 != null);
+        Assert.Equal((1, 1, 1), (heard, first, second));
+        Assert.NotNull(ui1);
+    }
+
+    [Fact]
+    public void Downloads_DestroyedHttpItemReplaced_CancelUnloadsTheBundleBeingMade()
+    {
+        Install(new Dictionary<string, byte[]> { { "icons/t7cancel.ab", Zip("main.png", Png(4, 4)) } });
+        var server = new LoopbackServer(_dir);
+        var gone = DownloadManager.GetDownload(server.Url + "t7gone.png");
+        DownloadManager.CancelAll();
+        var again = DownloadManager.GetDownload(server.Url + "t7gone.png");
+        Assert.NotSame(gone, again);
+        Assert.False(again.HasDestroy);
+        DownloadManager.CancelAll();
+        server.Dispose();
+
+        int bundles = Resources.FindObjectsOfTypeAll(typeof(AssetBundle)).Length;
+        var item = DownloadManager.GetDownload("icons/t7cancel.ab");   // the bundle is made over frames
+        Frames(() => item.HasLoadFile);
+        Assert.False(item.IsDone);
+        DownloadManager.CancelAll();
+        for (int i = 0; i < 100; i++) { HostLoop.RunFrame(); Thread.Sleep(2); }
+        Assert.Equal(bundles, Resources.FindObjectsOfTypeAll(typeof(AssetBundle)).Length);
+    }
 }

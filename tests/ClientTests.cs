@@ -266,6 +266,11 @@ public class ClientTests : IDisposable
             b.SetVisible(false);
             Assert.Equal(a.DataStart + 2, LightmapSettings.lightmaps.Length);
             Assert.Same(tex[1], LightmapSettings.lightmaps[a.DataStart + 1].lightmapColor);
+            a.Destroy();   // a visible entry leaves the lightmaps, and comes back hidden
+            Assert.Empty(LightmapSettings.lightmaps);
+            Assert.True(a.Create(true));
+            a.SetVisible(true);
+            Assert.Same(tex[1], LightmapSettings.lightmaps[a.DataStart + 1].lightmapColor);
 
             var mr = new GameObject("mesh").AddComponent<MeshRenderer>();
             mr.lightmapIndex = 1;
@@ -371,6 +376,10 @@ public class ClientTests : IDisposable
         }
         cfg.Remove("default");
         Assert.False(ConfigFileUtils.ParseConfig(7, cfg, out ver, out path));
+        // A match that comes before the default still falls back to it.
+        cfg = new Dictionary<string, string> { { "7", "ios=4" }, { "default", "base,9" } };
+        Assert.True(ConfigFileUtils.ParseConfig(7, cfg, out ver, out path));
+        Assert.Equal(("base", "9"), (path, ver));
     }
 
     [Fact]

@@ -243,6 +243,24 @@ public class ResourceTests : IDisposable
     }
 
     [Fact]
+    public void UIBundle_ReleasedAfterItsNames_KeepsThem_OthersAreNull()
+    {
+        InstallFiles(new Dictionary<string, byte[]>
+        {
+            { "data/ui/ui_t6names.ab", Zip(new Dictionary<string, byte[]> { { "deps.txt", Encoding.UTF8.GetBytes("names=item\n") },
+                { "main.prefab", Encoding.UTF8.GetBytes("GameObject panel\n") }, { "item.prefab", Encoding.UTF8.GetBytes("GameObject item\n") } }) },
+        });
+        var bundle = new UIBundle2("ui_t6names", true);
+        Assert.True(bundle.IsDone);
+        DownloadManager.idleCount = 5;   // the loads are idle: the released bundle file is unloaded now
+        AssetBundleManager.Update();
+        Assert.Equal("item", bundle.BuildByName("item").name);
+        Assert.Null(bundle.Prefab);   // main was not among the names
+        Assert.Null(bundle.Build());
+        Assert.Null(UIBundle2.CurrentBundleConfig);
+    }
+
+    [Fact]
     public void SpriteList_DrawsOneSpritePerDigit_IncludingZero()
     {
         var digits = Enumerable.Range(0, 10).Select(i => ("n" + i, 10f + i, 20f)).ToArray();
@@ -267,6 +285,10 @@ public class ResourceTests : IDisposable
 
         var copy = go.CreateCopy();   // the copy keeps the run-time sprites referenced
         Assert.NotNull(copy.GetComponent<ObjRefBehaviour>());
+        sl.SetSpriteList("t6digits", "n", -5);   // no digits: an empty row
+        Assert.Equal(Vector2.zero, sl.rectTransform.rect.size);
+        sl.SetSpriteList("t6digits", "n", "");
+        Assert.Equal(Vector2.zero, sl.rectTransform.rect.size);
     }
     [Fact]
     public void Loader_Prefab_SyncCopyAndDelayedChild()
@@ -316,7 +338,7 @@ public class ResourceTests : IDisposable
         var before = RenderSettings.ambientLight;
         int lights = UnityEngine.Object.FindObjectsOfType<Light>().Length;
         cam.Render();
-        Assert.Equal(Color.white, probe.ambient);
+        Assert.Equal((Color)new Color32(255, 223, 230, 255), probe.ambient);
         Assert.Equal(lights + 1, probe.lights);
         Assert.Equal(before, RenderSettings.ambientLight);
         Assert.Equal(lights, UnityEngine.Object.FindObjectsOfType<Light>().Length);

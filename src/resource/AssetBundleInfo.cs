@@ -87,7 +87,10 @@ namespace resource
 			{
 				if (_main_obj == null)
 				{
-					AssertHasAB("MainObj");
+					if (!AssertHasAB("MainObj"))
+					{
+						return null;
+					}
 					_main_obj = _ab.mainAsset;
                     if (_main_obj == null)
                     {
@@ -147,7 +150,10 @@ namespace resource
 			UnityEngine.Object obj2;
 			if (!_obj_dict.TryGetValue(name, out obj2))
 			{
-				AssertHasAB(name);
+				if (!AssertHasAB(name))
+				{
+					return null;
+				}
 				obj2 = _ab.LoadAsset(name);
 				if (obj2 != null)
 				{
@@ -177,7 +183,10 @@ namespace resource
 
 		public AssetBundleRequest LoadAsync(string name, Type type)
 		{
-			AssertHasAB(name);
+			if (!AssertHasAB(name))
+			{
+				return null;
+			}
 			AssetBundleRequest ret = _ab.LoadAssetAsync(name, type);
 			if (ret == null)
 			{
@@ -186,12 +195,14 @@ namespace resource
 			return ret;
 		}
 
-		void AssertHasAB(string name2)
+		// false (and logged): the bundle was released, so nothing more can be loaded from it.
+		bool AssertHasAB(string name2)
 		{
 			if (_ab == null)
 			{
 				Log.LogError("[REPORT]AssetHasAB failed!, _name:{0}, _has_unload_ab:{1}, name2:{2}", _name, _has_unload_ab, name2);
 			}
+			return _ab != null;
 		}
 
         void SetHideFlags(UnityEngine.Object obj)

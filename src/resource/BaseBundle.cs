@@ -152,6 +152,18 @@ namespace resource
         {
             if (_cfg != null)
             {
+                // A load still running is stopped: its download is freed, and a bundle that its
+                // creation still makes is unloaded.
+                if (!_is_done)
+                {
+                    if (_tmp_loader != null)
+                        _tmp_loader.Dispose();
+                    AssetBundleCreateRequest req = _tmp_abcr;
+                    if (req != null && req.isDone && req.assetBundle != null)
+                        req.assetBundle.Unload(true);
+                    else if (req != null)
+                        req.completed += op => { if (req.assetBundle != null) req.assetBundle.Unload(true); };
+                }
                 if (_ab != null)
                 {
                     AssetBundleManager.Unload(_info.rel_pathname, _id, true);
@@ -191,10 +203,14 @@ namespace resource
             _tmp_abr = null;
             if (_callback != null)
             {
-                try {
-                    _callback(this);
-                } catch (Exception ex) {
-                    Log.LogError("_SetComplete, callback error! name:{0}, error:{1}", RelPathname, ex.Message);
+                // Each callback runs on its own, so one that throws does not keep the others from hearing.
+                foreach (ItemLoadedCallback cb in _callback.GetInvocationList())
+                {
+                    try {
+                        cb(this);
+                    } catch (Exception ex) {
+                        Log.LogError("_SetComplete, callback error! name:{0}, error:{1}", RelPathname, ex.Message);
+                    }
                 }
                 _callback = null;
             }

@@ -191,10 +191,13 @@ namespace resource
             _on_loaded = null;
             if (cb != null)
             {
-                try {
-                    cb(this);
-                } catch (Exception ex) {
-                    Log.LogError("OnLoaded error! config:{0}, error:{1}", _config, ex.Message);
+                foreach (Action<BaseBundle> one in cb.GetInvocationList())
+                {
+                    try {
+                        one(this);
+                    } catch (Exception ex) {
+                        Log.LogError("OnLoaded error! config:{0}, error:{1}", _config, ex.Message);
+                    }
                 }
             }
         }

@@ -77,7 +77,7 @@ namespace resource {
             }
             else
             {
-                bundle.OnLoaded = (BaseBundle b) =>
+                bundle.OnLoaded += (BaseBundle b) =>
                 {
                     if (callback != null)
                     {

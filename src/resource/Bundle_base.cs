@@ -137,7 +137,8 @@ namespace resource
         {
             CurrentBundleConfig = _config;
             var go = (Object)BuildByName("main");
-            go.name = _config;
+            if (go != null)
+                go.name = _config;
             CurrentBundleConfig = null;
             return go;
         }

@@ -116,8 +116,10 @@ namespace resource
                 if (name.StartsWith("http", false, null))
                 {
                     item = _cache.Get(name);
-                    if (item == null)
+                    // A destroyed item is replaced, as for a listed file below.
+                    if (item == null || item.HasDestroy)
                     {
+                        item = null;
                         info = new FileInfo
                         {
                             basepath = "",

@@ -81,6 +81,12 @@ namespace resource
                 _is_created = false;
                 _created_list.Remove(this);
                 _flag_list.Set(_data_start, _data_count, false);
+                // A visible entry's maps leave the global lightmaps, and a new Create starts hidden.
+                if (_is_visible)
+                {
+                    _is_visible = false;
+                    Apply();
+                }
             }
         }
 

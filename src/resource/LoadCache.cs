@@ -137,9 +137,14 @@ namespace resource
             int num_report_err = 3;
             while (true)
             {
-                // Checked once per frame, at the top of each pass.
+                // Checked once per frame, at the top of each pass; the running downloads are freed.
                 if (_skip)
                 {
+                    foreach (var running in load_infos)
+                    {
+                        if (running != null)
+                            running.loader.Dispose();
+                    }
                     break;
                 }
                 int cur_loaded_size = 0;

@@ -60,13 +60,14 @@ namespace    UnityEngine.UI
             var arr	=	new List<int>();
             var len	=	0;
             // Digits come out least significant first and are read back in reverse. For example,
-            // 305 is stored as 5,0,3 and loaded as 3,0,5. 0 still gives one digit.
-            do
+            // 305 is stored as 5,0,3 and loaded as 3,0,5. 0 still gives one digit, a negative
+            // number none.
+            while(num > 0 || (num == 0 && len == 0))
             {
                 arr.Add(num % 10);
                 num	/=	10;
                 len++;
-            } while(num > 0);
+            }
             for(int i = len - 1; i >= 0; i--)
             {
                 list.Add(Spark.Assets.LoadSprite(_atlas, _prefix + arr[i]));
@@ -78,8 +79,8 @@ namespace    UnityEngine.UI
         {
             _sprite_list    =   list;
             // The whole row renders with this texture, so every sprite must be on the same atlas
-            // page.
-            _main_tex       =   list[0].texture;
+            // page. An empty row has none.
+            _main_tex       =   list.Count > 0 ? list[0].texture : null;
             _total_size     =   Vector2.zero;
             var cnt         =   _sprite_list.Count;
             for(int i = 0; i < cnt; i++)
