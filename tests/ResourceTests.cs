@@ -212,7 +212,7 @@ public class ResourceTests : IDisposable
         for (int frame = 0; frame < 500 && fired == 0; frame++)
         {
             foreach (var item in DownloadManager.DebugGetAllDownloads())
-                if (!item.IsDone) item.UpdateLoading();
+                if (!item.IsDone && !item.HasDestroy) item.UpdateLoading();   // a cancelled item is out of the loading list
             BaseBundle.UpdateLoading();
             HostLoop.RunFrame();
             System.Threading.Thread.Sleep(2);
