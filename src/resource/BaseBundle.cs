@@ -159,10 +159,14 @@ namespace resource
                     if (_tmp_loader != null)
                         _tmp_loader.Dispose();
                     AssetBundleCreateRequest req = _tmp_abcr;
-                    if (req != null && req.isDone && req.assetBundle != null)
-                        req.assetBundle.Unload(true);
-                    else if (req != null)
-                        req.completed += op => { if (req.assetBundle != null) req.assetBundle.Unload(true); };
+                    if (req != null)
+                    {
+                        Action<AsyncOperation> unload = op => { if (req.assetBundle != null) req.assetBundle.Unload(true); };
+                        if (req.isDone)
+                            unload(req);
+                        else
+                            req.completed += unload;
+                    }
                 }
                 if (_ab != null)
                 {
