@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J7: the assets API game code calls once the shared load has installed Loader (Spark.Assets, Loader,
+// The assets API game code calls once the shared load has installed Loader (Spark.Assets, Loader,
 // ResPack, DynTexture, DownloadHelper), on files listed in the file list as the shared load leaves them.
 public class AssetsTests : IDisposable
 {
@@ -107,7 +107,7 @@ public class AssetsTests : IDisposable
     }
 
     [Fact]
-    public void J7_ImagesSpritesPrefabsUIBundleAudio_PackAndWaitsReportDone()
+    public void ImagesSpritesPrefabsUIBundleAudio_PackAndWaitsReportDone()
     {
         var sizes = Install(new Dictionary<string, byte[]>
         {

@@ -71,7 +71,7 @@ public sealed class LoopbackServer : IDisposable
     public void Dispose() { _http.Stop(); }
 }
 
-// J4 (cache of missing files) and J5 (private assets): the client started in-process from the scene's
+// The cache of missing files and the private assets: the client started in-process from the scene's
 // "Main" object, with Config.res_url set to the loopback server as GameLauncher sets it.
 public class CacheTests : IDisposable
 {
@@ -185,20 +185,20 @@ public class CacheTests : IDisposable
     }
 
     [Fact]
-    public void J4_LostFilesFetchedTenAtOnce_ProgressInMB_NextStartFindsThemCached()
+    public void LostFilesFetchedTenAtOnce_ProgressInMB_NextStartFindsThemCached()
     {
-        ResFolder res = ResFolder.Shared("j4", StartTests.Config, "print('J4 main ' .. Lang.GetString('hello'))");
+        ResFolder res = ResFolder.Shared("cache", StartTests.Config, "print('cache main ' .. Lang.GetString('hello'))");
         for (int i = 0; i < 12; i++) res.Add("icons/i" + i + ".ab", Data(100000 + i, i));
         res.WriteFilelist();
         string share = Path.Combine(res.root, "share_assetbundles/android");
         var listed = FileListUtils.ParseFilelist("", File.ReadAllText(Path.Combine(share, "filelist.txt")), null);
         // The font is fetched by its own load before the lost files; the rest go through the cache loader.
         float lost = listed.Values.Where(f => f.rel_pathname != "font_cn.ab").Sum(f => f.size) / 1024f / 1024f;
-        string persistent = StartTests.Persistent("j4", null);
+        string persistent = StartTests.Persistent("cache", null);
         using (var server = new LoopbackServer(res.root))
         {
-            StartClient(persistent, server.Url, () => Logged("J4 main"));
-            Assert.True(Logged("J4 main 你好"), string.Join("\n", _log));
+            StartClient(persistent, server.Url, () => Logged("cache main"));
+            Assert.True(Logged("cache main 你好"), string.Join("\n", _log));
             Assert.Equal(10, server.MaxBusy);
             foreach (var f in listed.Keys)
             {
@@ -220,8 +220,8 @@ public class CacheTests : IDisposable
             _log.Clear();
             string font = Path.Combine(persistent, "assets/font_cn.ab");
             File.WriteAllBytes(font, new byte[3]);
-            StartClient(persistent, server.Url, () => Logged("J4 main"));
-            Assert.True(Logged("J4 main 你好"), string.Join("\n", _log));
+            StartClient(persistent, server.Url, () => Logged("cache main"));
+            Assert.True(Logged("cache main 你好"), string.Join("\n", _log));
             Assert.Equal(new[] { "/config.txt", "/share_assetbundles/android/font_cn.ab" }, server.Asked.ToArray());
             Assert.Equal(File.ReadAllBytes(Path.Combine(share, "font_cn.ab")), File.ReadAllBytes(font));
             Assert.False(Logged("Cant load font"));
@@ -231,22 +231,22 @@ public class CacheTests : IDisposable
     }
 
     [Fact]
-    public void J4_ASizeMismatchIsShownAsAnError_TheFileNotCached_MainNotRun()
+    public void ASizeMismatchIsShownAsAnError_TheFileNotCached_MainNotRun()
     {
-        ResFolder res = ResFolder.Shared("j4bad", StartTests.Config, "print('J4 main')");
+        ResFolder res = ResFolder.Shared("cache_bad", StartTests.Config, "print('cache main')");
         res.Add("icons/bad.ab", Data(3000, 7));
         res.Add("icons/good.ab", Data(2000, 8));
         res.WriteFilelist();
         string text = File.ReadAllText(Path.Combine(res.root, "share_assetbundles/android/filelist.txt"));
         res.WriteFilelist(text.Replace("icons/bad.ab,1,3000", "icons/bad.ab,1,3001"));
-        string persistent = StartTests.Persistent("j4bad", null);
+        string persistent = StartTests.Persistent("cache_bad", null);
         using (var server = new LoopbackServer(res.root))
         {
             StartClient(persistent, server.Url, () => BaseAppLoader.CheckResHasError && !GUIRecord.Items.Any(s => s.EndsWith("%)")));
             Frames(() => false, 300);
             string error = "size mismatch, expected:3001, loaded:3000, url:" + server.Url + "share_assetbundles/android/icons/bad.ab";
             Assert.True(GUIRecord.Items.Any(s => s.StartsWith("label: ") && s.Contains(error)), string.Join("\n", _log));
-            Assert.False(Logged("J4 main"));
+            Assert.False(Logged("cache main"));
             Assert.False(File.Exists(Path.Combine(persistent, "assets/icons/bad.ab")));
             var saved = SavedList(persistent);
             Assert.False(saved.ContainsKey("icons/bad.ab"));
@@ -256,12 +256,12 @@ public class CacheTests : IDisposable
     }
 
     [Fact]
-    public void J5_PrivateListMergedAndFetchedThenCallback_SharedAtOnce_OtherDirOrVersionAsksRestart()
+    public void PrivateListMergedAndFetchedThenCallback_SharedAtOnce_OtherDirOrVersionAsksRestart()
     {
         string main = @"
 local L = BaseMM.base_loader
 local function step(name, dir, nxt)
-  L:StartPrivate(dir, '1.02', function() print('J5 ' .. name) if nxt then nxt() end end)
+  L:StartPrivate(dir, '1.02', function() print('private ' .. name) if nxt then nxt() end end)
 end
 step('share', 'share_assetbundles', function()
   step('priv', 'priv', function()
@@ -271,13 +271,13 @@ step('share', 'share_assetbundles', function()
   end)
 end)
 ";
-        ResFolder res = ResFolder.Shared("j5", StartTests.Config + "priv/android=flist=1\n", main);
+        ResFolder res = ResFolder.Shared("private", StartTests.Config + "priv/android=flist=1\n", main);
         string priv = Path.Combine(res.root, "priv/android/");
         Directory.CreateDirectory(priv + "icons");
         File.WriteAllBytes(priv + "icons/p1.ab", Data(500, 1));
         File.WriteAllBytes(priv + "icons/p2.ab", Data(700, 2));
         File.WriteAllText(priv + "filelist.txt", "icons/p1.ab,1,500\nicons/p2.ab,3,700\n");
-        string persistent = StartTests.Persistent("j5", null), assets = Path.Combine(persistent, "assets/");
+        string persistent = StartTests.Persistent("private", null), assets = Path.Combine(persistent, "assets/");
         // A file cached by an earlier start that neither list holds any more.
         Directory.CreateDirectory(assets + "old");
         File.WriteAllBytes(assets + "old/gone.ab", new byte[3]);
@@ -286,8 +286,8 @@ end)
         var seen = new Dictionary<string, string>();
         _on_log = text =>
         {
-            if (!text.StartsWith("J5 ")) return;
-            string name = text.Substring(3);
+            if (!text.StartsWith("private ")) return;
+            string name = text.Substring("private ".Length);
             seen[name] = BaseAppLoader.InitPrivateAssetsOK + "," + BaseAppLoader.IsNeedRestart;
             if (name == "priv")
             {

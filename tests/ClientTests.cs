@@ -1,4 +1,4 @@
-// J12, J17, J18, J19, J21, J22, J23: purchases, quality, screens, diagnostics, resource version list, scene load, settings, app pause.
+// Purchases, quality, screens, diagnostics, resource version list, scene load, settings, app pause.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +60,7 @@ public class ClientTests : IDisposable
 
     // ---- purchases
     [Fact]
-    public void J12_PurchaserFromLuaTables_AnswersUnpaid()
+    public void PurchaserFromLuaTables_AnswersUnpaid()
     {
         ResetPurchaser();
         LuaSvr.Open();
@@ -97,7 +97,7 @@ public class ClientTests : IDisposable
     [Theory]
     [InlineData(true, 7, 3, 2, 5)]
     [InlineData(false, 0, 1, 1, 10)]
-    public void J17_SetDefaultQuality(bool low_mem, int saved, int level, int tex, int loads)
+    public void SetDefaultQuality(bool low_mem, int saved, int level, int tex, int loads)
     {
         Config cfg = NewConfig();
         cfg.trace_ui = true;
@@ -132,7 +132,7 @@ public class ClientTests : IDisposable
 
     // ---- screens
     [Fact]
-    public void J18_VersionLabels_ReconnectButtonCallsBack()
+    public void VersionLabels_ReconnectButtonCallsBack()
     {
         MethodInfo fire = typeof(App).GetMethod("FireOnGUI", Any);
         string lang = BuilderConfig.lang_id, ver = BuilderConfig.GetVersionAndLianYun();
@@ -180,7 +180,7 @@ public class ClientTests : IDisposable
     [Theory]
     [InlineData("true", true)]
     [InlineData("True", false)]
-    public void J18_ReporterShownWhenConfigSaysSo(string value, bool shown)
+    public void ReporterShownWhenConfigSaysSo(string value, bool shown)
     {
         NewConfig();
         var reporter = new GameObject("Reporter");
@@ -198,7 +198,7 @@ public class ClientTests : IDisposable
 
     // ---- diagnostics
     [Fact]
-    public void J19_DumpsWithRealFigures()
+    public void DumpsWithRealFigures()
     {
         var sb = new StringBuilder();
         MySystemInfo.GetAllInfo(sb);
@@ -297,7 +297,7 @@ public class ClientTests : IDisposable
 
     // ---- resource version list: the bundle folder where GenResVersion looks, under the working folder
     [Fact]
-    public void J21_GenAll_ListsEachKindsNames()
+    public void GenAll_ListsEachKindsNames()
     {
         string cwd = Environment.CurrentDirectory, res = Path.Combine(_dir, GenResVersion.res_path);
         foreach (string f in new[] { "atlas/ui--len.ab", "atlas/ui.ab", "atlas/a.txt", "icons/item.ab", "prefab/go_1001.ab",
@@ -324,7 +324,7 @@ public class ClientTests : IDisposable
 
     // ---- scene load
     [Fact]
-    public void J22_LoadScene_ProgressThenActivation()
+    public void LoadScene_ProgressThenActivation()
     {
         var host = new GameObject("host").AddComponent<ClientTestHost>();
         UnityEngine.Object.DontDestroyOnLoad(host.gameObject);
@@ -346,7 +346,7 @@ public class ClientTests : IDisposable
 
     // ---- settings (values kept in prefs.ini: CoreTests)
     [Fact]
-    public void J23_AppConfigRangesParsed()
+    public void AppConfigRangesParsed()
     {
         var cfg = new Dictionary<string, string> { { "default", "base,1" }, { "x-9", "bad,0" }, { "10-19", "tens,2,5" }, { "21", "one" } };
         string p, code, res;

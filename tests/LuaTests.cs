@@ -9,7 +9,7 @@ using Spark.Tweening;
 using UnityEngine;
 using Xunit;
 
-// J6: the Lua API as a "Main" script of the shared data reaches it, started by SparkLua as GameLauncher does.
+// The Lua API as a "Main" script of the shared data reaches it, started by SparkLua as GameLauncher does.
 public class LuaTests : IDisposable
 {
     readonly List<string> _log = new List<string>();
@@ -73,12 +73,12 @@ ok, err = pcall(function() Spark.Language.English = 1 end)
 put('readonly', ok)
 ok, err = pcall(Lang.ChineseNum, {})
 put('table', ok)
-print('J6 ' .. fmt.join(r))
+print('lua ' .. fmt.join(r))
 ");
         Assert.Equal(new[] { "p8", "p16", "p25", "p33", "p41", "p50", "p58", "p66", "p75", "p83", "p91", "p100", "bound", "done" }, seen);
-        string line = Printed("J6 ");
+        string line = Printed("lua ");
         Assert.NotNull(line);
-        string[] r = line.Substring("Log: J6 ".Length).Split(';');
+        string[] r = line.Substring("Log: lua ".Length).Split(';');
         Assert.Equal("path=" + App.GetPersistentPath(), r[0]);
         Assert.Equal("drawversion=false", r[1]);
         Assert.False(App.DrawVersionEnabled);
@@ -97,8 +97,8 @@ print('J6 ' .. fmt.join(r))
     [Fact]
     public void InstanceMembersAndLuaCallbacksCrossBothWays()
     {
-        RunMain("print('J6 main')");
-        Assert.NotNull(Printed("J6 main"));
+        RunMain("print('lua main')");
+        Assert.NotNull(Printed("lua main"));
         Joystick joy = new GameObject("joy").AddComponent<Joystick>();
         DG.Tweening.DOTweenAnimation anim = new GameObject("anim").AddComponent<DG.Tweening.DOTweenAnimation>();
         GameObject go = new GameObject("target");
@@ -114,16 +114,16 @@ joy.OnEnd = { '+=', ended }
 joy.OnEnd = { '-=', ended }
 anim.duration = 2.5
 anim.loops = anim.loops + 1
-Spark.Tweening.Tween():SetDelay(0.5):OnComplete(function() print('J6 timer') end)
-Spark.Tweening.Tween():SetDelay(0.5):OnComplete(function() error('J6 boom') end)
-print('J6 same ' .. tostring(rawequal(joy, joy2)) .. ' ' .. tostring(rawequal(anim.targetGO, go)))
-", "=J6", joy, anim, joy, go);
+Spark.Tweening.Tween():SetDelay(0.5):OnComplete(function() print('lua timer') end)
+Spark.Tweening.Tween():SetDelay(0.5):OnComplete(function() error('lua boom') end)
+print('lua same ' .. tostring(rawequal(joy, joy2)) .. ' ' .. tostring(rawequal(anim.targetGO, go)))
+", "=lua", joy, anim, joy, go);
         Assert.Null(err);
         Assert.Equal(7f, joy.Radius);
         Assert.Equal(2.5f, anim.duration);
         Assert.Equal(2, anim.loops);
         Assert.Same(go, anim.targetGO);
-        Assert.NotNull(Printed("J6 same true true"));
+        Assert.NotNull(Printed("lua same true true"));
 
         joy.OnStart();
         joy.OnDrag(0.5f);
@@ -133,8 +133,8 @@ print('J6 same ' .. tostring(rawequal(joy, joy2)) .. ' ' .. tostring(rawequal(an
         Assert.Equal(1L, LuaSvr.Eval("J6_end"));
 
         TweenManager.Update(1f, 1f);
-        Assert.NotNull(Printed("J6 timer"));
-        Assert.Contains(_log, s => s.StartsWith("Error: ") && s.Contains("J6 boom"));
+        Assert.NotNull(Printed("lua timer"));
+        Assert.Contains(_log, s => s.StartsWith("Error: ") && s.Contains("lua boom"));
     }
 
     [Fact]

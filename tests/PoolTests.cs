@@ -1,4 +1,4 @@
-// Tests of the object pools (J11): PoolMgr/Pool/Element with go.Return(), and GameObjectCache.
+// Tests of the object pools: PoolMgr/Pool/Element with go.Return(), and GameObjectCache.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,7 +30,7 @@ public class PoolTests : IDisposable
     }
 
     [Fact]
-    public void J11_Pool_BorrowReturnAndRefuseAForeignObject()
+    public void Pool_BorrowReturnAndRefuseAForeignObject()
     {
         var seed = new GameObject("bullet");
         Pool pool = PoolMgr.Instance.NewPool("bullet", seed);
@@ -128,7 +128,7 @@ public class PoolTests : IDisposable
     }
 
     [Fact]
-    public void J11_Cache_LimitsByNameAndCountNewestFirst()
+    public void Cache_LimitsByNameAndCountNewestFirst()
     {
         var cache = new GameObjectCache("ui", 3, 2, inactive: true);
         var destroyed = new List<GameObject>();

@@ -1,4 +1,4 @@
-// Tests of the rooms (J14) and the touch input (J15); the test stands where Unity's event system would.
+// Tests of the rooms and of the touch input; the test stands where Unity's event system would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,7 +55,7 @@ public class RoomTests : IDisposable
     static PointerEventData Pointer(float x, float y) { return new PointerEventData(null) { position = new Vector2(x, y) }; }
 
     [Fact]
-    public void J14_CreateRoom_PlacesRoomsApartAndRenumbersAfterADestroy()
+    public void CreateRoom_PlacesRoomsApartAndRenumbersAfterADestroy()
     {
         var rooms = new List<PlainRoom>();
         for (int i = 0; i < 19; i++) rooms.Add(CustomRoom.CreateRoom<PlainRoom>("r" + i));
@@ -72,7 +72,7 @@ public class RoomTests : IDisposable
     }
 
     [Fact]
-    public void J14_SceneRoom_RendersIntoTheImageAndHitsItsObjects_DestroyRemovesAll()
+    public void SceneRoom_RendersIntoTheImageAndHitsItsObjects_DestroyRemovesAll()
     {
         var room = CustomRoom.CreateRoom<GuiSceneBaseRoom>("hero");
         int loaded = 0;
@@ -186,7 +186,7 @@ public class RoomTests : IDisposable
         Assert.True(Vector3.Distance(Vector3.right, t.forward) < 1e-4f);
     }
 
-    // J15: a touch pad whose centre is at screen (300, 200), 400 wide, on an overlay canvas; the knob at its centre.
+    // A touch pad whose centre is at screen (300, 200), 400 wide, on an overlay canvas; the knob at its centre.
     static Joystick MakeJoystick()
     {
         var pad = new GameObject("pad").AddComponent<RectTransform>();
@@ -203,7 +203,7 @@ public class RoomTests : IDisposable
     static Touch Finger(int id, float x, float y, TouchPhase phase) { return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase }; }
 
     [Fact]
-    public void J15_Joystick_FollowsOneFingerWithinItsRadius_ReportsStartDragEnd()
+    public void Joystick_FollowsOneFingerWithinItsRadius_ReportsStartDragEnd()
     {
         var joy = MakeJoystick();
         var seen = new List<string>();

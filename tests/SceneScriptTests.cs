@@ -1,4 +1,4 @@
-// J16: the scene scripts on the host (Background, ColorRandom, ColorSettter, Rotate, TargetFollow, FPS,
+// The scene scripts on the host (Background, ColorRandom, ColorSettter, Rotate, TargetFollow, FPS,
 // DontDestroyOnLoadScript, BehaviorTree), frames run by HostLoop.RunFrame.
 using System;
 using System.Collections.Generic;
@@ -30,7 +30,7 @@ public class SceneScriptTests : IDisposable
     static float Area(Vector3 a, Vector3 b, Vector3 c) { return ((b.x - a.x) * (c.y - a.y) - (c.x - a.x) * (b.y - a.y)) / 2; }
 
     [Fact]
-    public void J16_Background_BuildsTheTiledGridAtStart()
+    public void Background_BuildsTheTiledGridAtStart()
     {
         var go = new GameObject("bg", typeof(MeshFilter));
         var bg = go.AddComponent<Background>();

@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// J1, J2, J3: the client started from the player's scene, on a resource folder laid out as the README says.
+// The client started from the player's scene, on a resource folder laid out as the README says.
 public class StartTests
 {
     // A resource folder: config.txt, and the shared folder share_assetbundles/android/ with its filelist.txt.
@@ -63,7 +63,7 @@ public class StartTests
             return ms.ToArray();
         }
 
-        // The shared data J1 loads: shaders, font, lang and the Lua module "Main".
+        // The shared data the start loads: shaders, font, lang and the Lua module "Main".
         public static ResFolder Shared(string name, string config, string main_lua)
         {
             ResFolder res = new ResFolder(name, config);
@@ -108,10 +108,10 @@ public class StartTests
     }
 
     [Fact]
-    public void J1_StartsRunsMainAndHidesTheLoadingScreen()
+    public void StartsRunsMainAndHidesTheLoadingScreen()
     {
-        ResFolder res = ResFolder.Shared("j1", Config, "print('main ran: ' .. Lang.GetString('hello'))");
-        string persistent = Persistent("j1", res);
+        ResFolder res = ResFolder.Shared("start", Config, "print('main ran: ' .. Lang.GetString('hello'))");
+        string persistent = Persistent("start", res);
         string output = RunPlayer(persistent, 600);
 
         int flist = output.IndexOf("label: 正在读取文件列表"), datas = output.IndexOf("label: 正在读取共享数据");
@@ -122,10 +122,10 @@ public class StartTests
     }
 
     [Fact]
-    public void J2_AnotherMajorMinorAsksForTheDownload()
+    public void AnotherMajorMinorAsksForTheDownload()
     {
-        ResFolder res = ResFolder.Shared("j2", "kl-1=version=2.0.1&url=./game.apk\n" + Config, "print('main ran')");
-        string output = RunPlayer(Persistent("j2", res), 600, "cancel\nok\n");
+        ResFolder res = ResFolder.Shared("update", "kl-1=version=2.0.1&url=./game.apk\n" + Config, "print('main ran')");
+        string output = RunPlayer(Persistent("update", res), 600, "cancel\nok\n");
 
         Assert.Contains("label: 当前版本 1.0.0.0 与服务器版本 2.0.1.0 不一致", output);
         Assert.Equal(3, output.Split("[dialog] 新版本").Length);
@@ -134,11 +134,11 @@ public class StartTests
     }
 
     [Fact]
-    public void J3_AnUnparsableFilelistIsShownAndMarkedDirty()
+    public void AnUnparsableFilelistIsShownAndMarkedDirty()
     {
-        ResFolder res = ResFolder.Shared("j3", Config, "print('main ran')");
+        ResFolder res = ResFolder.Shared("bad_list", Config, "print('main ran')");
         res.WriteFilelist("packs/shaders.sdr,1,not-a-size\n");
-        string persistent = Persistent("j3", res);
+        string persistent = Persistent("bad_list", res);
         string output = RunPlayer(persistent, 600);
 
         Assert.Contains("parse filelist failed", output.Substring(output.LastIndexOf("== screen")));

@@ -7,7 +7,7 @@ using SLua;
 using Xunit;
 using SparkTween = Spark.Tweening.Tween;
 
-// J20: Spark.Tweening as the client's scripts drive it, and DOTweenAnimation on an object.
+// Spark.Tweening as the client's scripts drive it, and DOTweenAnimation on an object.
 public class TweenTests
 {
     static SparkTween Logged(List<string> log)

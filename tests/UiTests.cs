@@ -1,4 +1,4 @@
-// J8 (UI helpers: mygui_ext, ugui_ext, GameObjectExtension on a UI tree) and J10 (Text.SetDynText).
+// The UI helpers (mygui_ext, ugui_ext, GameObjectExtension on a UI tree) and Text.SetDynText.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +34,7 @@ public class UiTests : IDisposable
     static RectTransform Rt(GameObject go) { return (RectTransform)go.transform; }
 
     [Fact]
-    public void J8_FindChild_BreadthFirst_PathsPerSegment_VisibleOnly()
+    public void FindChild_BreadthFirst_PathsPerSegment_VisibleOnly()
     {
         var root = Ui("root", null);
         var deep = Ui("item", Ui("deep", Ui("a", root)), typeof(Text));
@@ -173,7 +173,7 @@ public class UiTests : IDisposable
     }
 
     [Fact]
-    public void J8_CreateCopy_TakesThePlaceAndKeepsRunTimeSprites()
+    public void CreateCopy_TakesThePlaceAndKeepsRunTimeSprites()
     {
         var list = Ui("list", null);
         Ui("first", list);
@@ -244,7 +244,7 @@ public class UiTests : IDisposable
     }
 
     [Fact]
-    public void J10_SetDynText_RefreshesEveryTimeWait()
+    public void SetDynText_RefreshesEveryTimeWait()
     {
         HostLoop.FrameStep = 0.25f;
         var text = Ui("clock", null, typeof(Text)).GetComponent<Text>();
