@@ -147,21 +147,21 @@ namespace resource
 			{
 				_obj_dict = new Dictionary<string, UnityEngine.Object>();
 			}
-			UnityEngine.Object obj2;
-			if (!_obj_dict.TryGetValue(name, out obj2))
+			UnityEngine.Object asset;
+			if (!_obj_dict.TryGetValue(name, out asset))
 			{
 				if (!AssertHasAB(name))
 				{
 					return null;
 				}
-				obj2 = _ab.LoadAsset(name);
-				if (obj2 != null)
+				asset = _ab.LoadAsset(name);
+				if (asset != null)
 				{
-					SetHideFlags(obj2);
+					SetHideFlags(asset);
 				}
-				_obj_dict.Add(name, obj2);
+				_obj_dict.Add(name, asset);
 			}
-			return obj2;
+			return asset;
 		}
 
 		public void AddObj(string name, UnityEngine.Object obj)
@@ -238,9 +238,9 @@ namespace resource
 			}
 			if (_obj_dict != null)
 			{
-				foreach (var item2 in _obj_dict)
+				foreach (var kv in _obj_dict)
 				{
-					UnloadObj(item2.Value);
+					UnloadObj(kv.Value);
 				}
 				_obj_dict = null;
 			}

@@ -82,18 +82,18 @@ namespace resource
 			Info info;
 			if (_infos.TryGetValue(name, out info) && info.item_id == item_id)
 			{
-				AssetBundleInfo info2 = info.ab;
+				AssetBundleInfo ab = info.ab;
 				if (unload_all)
 				{
 					//all移除缓存
 					_infos.Remove(name);
-					info2.UnloadAB(true, true);
-					info2.UnloadObjs();
+					ab.UnloadAB(true, true);
+					ab.UnloadObjs();
 				}
                 else
                 {
 					//有资源, 移除AB,释放内存
-					info2.UnloadAB(false, true);
+					ab.UnloadAB(false, true);
 				}
 			}
         }
@@ -110,15 +110,15 @@ namespace resource
 
         public static void Dump(StringBuilder sb, string prefix)
         {
-			string prefix2 = prefix + "    ";
+			string obj_prefix = prefix + "    ";
 			sb.AppendFormat("{0}AssetBundleManager\n", prefix);
 			foreach (Info info in _infos.Values)
 			{
-				AssetBundleInfo info2 = info.ab;
-				sb.AppendFormat("{0}  name:{1}, has_ab:{2}, has_obj:{3}\n", prefix, info.name, info2.HasAB, info2.HasObj);
-				if (info2.HasObj)
+				AssetBundleInfo ab = info.ab;
+				sb.AppendFormat("{0}  name:{1}, has_ab:{2}, has_obj:{3}\n", prefix, info.name, ab.HasAB, ab.HasObj);
+				if (ab.HasObj)
 				{
-					info2.DumpObjs(sb, prefix2);
+					ab.DumpObjs(sb, obj_prefix);
 				}
 			}
 		}

@@ -14,15 +14,15 @@ namespace resource {
 
         public static void Init()
         {
-            bool islowmen = QualityUtils.IsLowMem;
+            bool is_low_mem = QualityUtils.IsLowMem;
             caches = new Dictionary<string, ManagedCache<string, BaseBundle>>();
-            caches["AnimatBundle"] = new ManagedCache<string, BaseBundle>(islowmen ? 5 : 10);
-            caches["PrefabBundle"] = new ManagedCache<string, BaseBundle>(islowmen ? 10 : 20);
-            caches["ScenePrefabBundle"] = new ManagedCache<string, BaseBundle>(islowmen ? 10 : 20);
-            caches["AnimClipBundle"] = new ManagedCache<string, BaseBundle>(islowmen ? 25 : 50);
-            caches["AudioBundle"] = new ManagedCache<string, BaseBundle>(islowmen ? 10 : 20);
-            caches["SingleBundle"] = new ManagedCache<string, BaseBundle>(islowmen ? 10 : 20);
-            caches["UIBundle2"] = new ManagedCache<string, BaseBundle>(islowmen ? 8 : 10);
+            caches["AnimatBundle"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 5 : 10);
+            caches["PrefabBundle"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 10 : 20);
+            caches["ScenePrefabBundle"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 10 : 20);
+            caches["AnimClipBundle"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 25 : 50);
+            caches["AudioBundle"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 10 : 20);
+            caches["SingleBundle"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 10 : 20);
+            caches["UIBundle2"] = new ManagedCache<string, BaseBundle>(is_low_mem ? 8 : 10);
         }
 
         public static void CollectResUse(ResUseMap map)

@@ -69,10 +69,10 @@ namespace resource
         /// </summary>
         void ParseAndAddDeps(string key, ref string[] arr, string prefix)
         {
-            string texs;
-            if (_deps.TryGetValue(key, out texs))
+            string value;
+            if (_deps.TryGetValue(key, out value))
             {
-                arr = texs.Split(',');
+                arr = value.Split(',');
                 foreach (var name in arr)
                 {
                     AddDependItem(name, prefix + name + ".ab");
@@ -136,7 +136,7 @@ namespace resource
         protected override Object OnBuild()
         {
             CurrentBundleConfig = _config;
-            var go = (Object)BuildByName("main");
+            var go = BuildByName("main");
             if (go != null)
                 go.name = _config;
             CurrentBundleConfig = null;

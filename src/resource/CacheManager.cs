@@ -201,11 +201,11 @@ namespace resource
 
             Log.LogGameState("UpdateToCache, save: {0}", rel_pathname);
 
-            string local_url = Path.Combine(_asset_path, info.rel_pathname);
-            CheckDirectory(local_url);
+            string local_path = Path.Combine(_asset_path, info.rel_pathname);
+            CheckDirectory(local_path);
             try
             {
-                File.WriteAllBytes(local_url, bytes);
+                File.WriteAllBytes(local_path, bytes);
             }
             catch (Exception ex)
             {
@@ -235,10 +235,10 @@ namespace resource
         // 将版本标记为 0
         public static void InvalidCache(FileInfo info)
         {
-            string remote_path = GetLocalFilelistName();
+            string filelist_name = GetLocalFilelistName();
             // 新文件肯定是本地没有的, 追加版本 0 到文件中用来覆盖
             var text = FileListUtils.FormatLine(info.rel_pathname, "0", 0);
-            File.AppendAllText(remote_path, text);
+            File.AppendAllText(filelist_name, text);
         }
 
         // 缓存汇报
@@ -272,15 +272,15 @@ namespace resource
             {
                 res_ver = uint.MaxValue; // 最大值
             }
-            var arr = new List<FileInfo>();
+            var files = new List<FileInfo>();
             foreach (var item in _losted_map.Values)
             {
                 if (item.res_ver <= res_ver) // 只更新包body的版本
                 {
-                    arr.Add(item);
+                    files.Add(item);
                 }
             }
-            return arr;
+            return files;
         }
 
         public static bool IsCached(string rel_pathname)

@@ -48,16 +48,16 @@ namespace resource
             int dot = fname.LastIndexOf('.');
             ext = dot >= 0 ? fname.Substring(dot) : "";
             string stem = dot >= 0 ? fname.Substring(0, dot) : fname;
-            int d = stem.IndexOf("--");
-            if (d < 0)
+            int dash = stem.IndexOf("--");
+            if (dash < 0)
             {
                 basename = stem;
                 return;
             }
             // 格式串到下一个 '.' 为止, 其后的部分仍属于文件名
-            int end = stem.IndexOf('.', d);
-            fmts = end < 0 ? stem.Substring(d + 2) : stem.Substring(d + 2, end - d - 2);
-            basename = stem.Substring(0, d) + (end < 0 ? "" : stem.Substring(end));
+            int end = stem.IndexOf('.', dash);
+            fmts = end < 0 ? stem.Substring(dash + 2) : stem.Substring(dash + 2, end - dash - 2);
+            basename = stem.Substring(0, dash) + (end < 0 ? "" : stem.Substring(end));
         }
 
         public string GetDownloadUrl()

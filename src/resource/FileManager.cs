@@ -51,12 +51,12 @@ namespace resource
             if (res_ver2 == 0)
                 return;
 
-            string name = string.Format("(资源版本不兼容! cur_ver:{0})", res_ver);
+            string incompatible_basepath = string.Format("(资源版本不兼容! cur_ver:{0})", res_ver);
             foreach(FileInfo info in _filelist.rel_pathname_map.Values)
             {
                 if (info.res_ver != 0) {
                     if (info.res_ver > res_ver2) {
-                        info.basepath = name;
+                        info.basepath = incompatible_basepath;
                     }
                 }
             }

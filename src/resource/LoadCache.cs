@@ -170,38 +170,38 @@ namespace resource
 
                     if (load_info != null)
                     {
-                        var load = load_info.loader;
+                        var loader = load_info.loader;
                         var info = load_info.file_info;
 
                         all_done = false;
 
-                        if (load.IsDone)
+                        if (loader.IsDone)
                         {
                             _loaded_num++;
 
                             // 所有文件都放入缓冲中
                             loaded_size_commit += info.size;
 
-                            if (load.HasError)
+                            if (loader.HasError)
                             {
-                                _last_error = load.DetailError;
+                                _last_error = loader.DetailError;
                                 num_report_err--;
                                 Log.LogError("LoadUpdate error, error:{0}", _last_error);
                             }
                             else
                             {
-                                if (!CacheManager.UpdateToCache(info.rel_pathname, load.Bytes))
+                                if (!CacheManager.UpdateToCache(info.rel_pathname, loader.Bytes))
                                 {
                                     _last_error = "UpdateToCache failed:" + CacheManager.UpdateToCache_Error;
                                     num_report_err--;
                                 }
                             }
-                            load.Dispose();
+                            loader.Dispose();
                             load_infos[i] = null;
                         }
                         else
                         {
-                            var loaded = load.GetLoaded();
+                            var loaded = loader.GetLoaded();
                             cur_loaded_size += (int)loaded;
                             predownloading_num++;
                         }

@@ -98,11 +98,11 @@ namespace resource
             {
                 string val = SystemInfo.graphicsDeviceVersion;
 
-                string _ogl_tag = "OpenGL ES ";
-                int _ogl_tag_pos = val.IndexOf(_ogl_tag);
-                if (_ogl_tag_pos >= 0)
+                string ogl_tag = "OpenGL ES ";
+                int ogl_tag_pos = val.IndexOf(ogl_tag);
+                if (ogl_tag_pos >= 0)
                 {
-                    _opengl_ver = val.Substring(_ogl_tag_pos + _ogl_tag.Length, 3);
+                    _opengl_ver = val.Substring(ogl_tag_pos + ogl_tag.Length, 3);
                 }
                 else
                 {
