@@ -22,7 +22,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             // The first pushed value is the success flag that SLua's call wrapper reads. The count
             // of 2 covers the flag and the new Tween.
             pushValue(l, true);
-            pushValue(l, (object)tween);
+            pushValue(l, tween);
             return 2;
         }
         catch (Exception e)
@@ -48,7 +48,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             // Pushing the returned Tween lets scripts chain setters, e.g.
             // tween:SetDelay(1):SetLoops(2).
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -67,7 +67,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnKill(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -86,7 +86,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnPause(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -105,7 +105,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnPlay(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -124,7 +124,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnRewind(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -143,7 +143,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnStart(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -162,7 +162,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnStepComplete(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -181,7 +181,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnUpdate(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -202,7 +202,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             LuaDelegation.checkDelegate(l, 2, out callback);
             Tween result = self.OnWaypointChange(callback);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -223,7 +223,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             {
                 Tween result = ((Tween)checkSelf(l)).SetAutoKill();
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 2)
@@ -233,7 +233,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 2, out value);
                 Tween result = self.SetAutoKill(value);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             // Any other argument count is reported as a false flag plus a message instead of an
@@ -258,7 +258,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             checkType(l, 2, out delay);
             Tween result = self.SetDelay(delay);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -282,7 +282,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkEnum(l, 2, out ease);
                 Tween result = self.SetEase(ease);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 3)
@@ -294,7 +294,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 3, out overshootOrAmplitude);
                 Tween result = self.SetEase(ease, overshootOrAmplitude);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 4)
@@ -308,7 +308,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 4, out period);
                 Tween result = self.SetEase(ease, overshootOrAmplitude, period);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);
@@ -332,7 +332,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             checkType<object>(l, 2, out id);
             Tween result = self.SetId(id);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -355,7 +355,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 2, out loops);
                 Tween result = self.SetLoops(loops);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 3)
@@ -367,7 +367,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkEnum(l, 3, out loopType);
                 Tween result = self.SetLoops(loops, loopType);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);
@@ -390,7 +390,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             {
                 Tween result = ((Tween)checkSelf(l)).SetRecyclable();
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 2)
@@ -400,7 +400,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 2, out value);
                 Tween result = self.SetRecyclable(value);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);
@@ -423,7 +423,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             {
                 Tween result = ((Tween)checkSelf(l)).SetRelative();
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 2)
@@ -433,7 +433,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 2, out value);
                 Tween result = self.SetRelative(value);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);
@@ -456,7 +456,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             {
                 Tween result = ((Tween)checkSelf(l)).SetSpeedBased();
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 2)
@@ -466,7 +466,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 2, out value);
                 Tween result = self.SetSpeedBased(value);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);
@@ -490,7 +490,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             checkType<object>(l, 2, out target);
             Tween result = self.SetTarget(target);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -514,7 +514,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 2, out value);
                 Tween result = self.SetUpdate(value);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (matchType(l, argc, 2, typeof(UpdateType)))
@@ -524,7 +524,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkEnum(l, 2, out updateType);
                 Tween result = self.SetUpdate(updateType);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             // The three-argument form is chosen by count alone, with no type test on either
@@ -538,7 +538,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
                 checkType(l, 3, out value);
                 Tween result = self.SetUpdate(updateType, value);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);
@@ -561,7 +561,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             checkType(l, 2, out timeScale);
             Tween result = self.SetTimeScale(timeScale);
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)
@@ -578,7 +578,7 @@ public class Lua_Spark_Tweening_Tween : LuaObject
             // Pause returns the tween, so it is pushed back for chaining like the setters.
             Tween result = ((Tween)checkSelf(l)).Pause();
             pushValue(l, true);
-            pushValue(l, (object)result);
+            pushValue(l, result);
             return 2;
         }
         catch (Exception e)

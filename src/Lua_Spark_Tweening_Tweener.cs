@@ -15,7 +15,7 @@ public class Lua_Spark_Tweening_Tweener : LuaObject
         {
             Tweener tweener = new Tweener();
             pushValue(l, true);
-            pushValue(l, (object)tweener);
+            pushValue(l, tweener);
             return 2;
         }
         catch (Exception e)
@@ -36,7 +36,7 @@ public class Lua_Spark_Tweening_Tweener : LuaObject
             {
                 Tweener result = ((Tweener)checkSelf(l)).From();
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             if (argc == 2)
@@ -46,7 +46,7 @@ public class Lua_Spark_Tweening_Tweener : LuaObject
                 checkType(l, 2, out isAnimationStart);
                 Tweener result = self.From(isAnimationStart);
                 pushValue(l, true);
-                pushValue(l, (object)result);
+                pushValue(l, result);
                 return 2;
             }
             pushValue(l, false);

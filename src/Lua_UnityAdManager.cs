@@ -79,9 +79,9 @@ public class Lua_UnityAdManager : LuaObject
 			UnityAdManager self = (UnityAdManager)checkSelf(l);
 			string zoneID;
 			checkType(l, 2, out zoneID);
-			int height;
-			checkType(l, 3, out height);
-			self.ShowBannerWhenReady(zoneID, height);
+			int bannerPosition;
+			checkType(l, 3, out bannerPosition);
+			self.ShowBannerWhenReady(zoneID, bannerPosition);
 			pushValue(l, true);
 			return 1;
 		}
