@@ -112,18 +112,18 @@ public class GameObjectCache
     // 重置所有计数
     public static void ResetAllCounter()
     {
-        foreach (var item in s_all_caches)
+        foreach (var cache in s_all_caches)
         {
-            item.ResetCounter();
+            cache.ResetCounter();
         }
     }
 
     // 清空所有缓存
     public static void ClearAllCaches()
     {
-        foreach (var item in s_all_caches)
+        foreach (var cache in s_all_caches)
         {
-            item.ClearCache();
+            cache.ClearCache();
         }
     }
 

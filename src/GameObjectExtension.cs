@@ -109,11 +109,11 @@ public static class GameObjectExtension
         obj.transform.localScale = temp;
     }
 
-    public static void SetScale(this Transform obj, float x, float y, float z)
+    public static void SetScale(this Transform transform, float x, float y, float z)
     {
         temp.x = x;
         temp.y = y;
         temp.z = z;
-        obj.localScale = temp;
+        transform.localScale = temp;
     }
 }

@@ -305,9 +305,9 @@ public static class mygui_ext
 	{
 		Spark.Assets.SetSprite(go, atlasName, sprite_name);
 	}
-	public static void SetSprite(this Image go, string atlasName, string sprite_name)
+	public static void SetSprite(this Image img, string atlasName, string sprite_name)
 	{
-		Spark.Assets.SetSprite(go, atlasName, sprite_name);
+		Spark.Assets.SetSprite(img, atlasName, sprite_name);
 	}
 
 	public static void SetSpriteAndActive(this GameObject go,string sprite_id)
@@ -378,7 +378,7 @@ public static class mygui_ext
 		}
 	}
 
-	private static Queue<Transform> s_findchild_stack = new Queue<Transform>();
+	private static Queue<Transform> s_findchild_queue = new Queue<Transform>();
     /// <summary>
     /// Breadth-first search for a single-segment id, or one segment at a time for a slash path.
     /// Returns null on a null or empty id, on an inactive start when check_visible is set, or when
@@ -405,7 +405,7 @@ public static class mygui_ext
             {
                 // Each segment is searched at any depth below the previous match, not only among
                 // direct children, so "a/b" matches b anywhere under the first a found.
-                t = FindChildDirect(t, sp, check_visible);
+                t = FindDescendant(t, sp, check_visible);
                 if (t == null)
                 {
                     if (raise_error)
@@ -419,7 +419,7 @@ public static class mygui_ext
         }
         else
         {
-            t = FindChildDirect(t, id, check_visible);
+            t = FindDescendant(t, id, check_visible);
             if (t == null)
             {
                 if (raise_error)
@@ -431,16 +431,16 @@ public static class mygui_ext
         return t;
     }
 
-    private static Transform FindChildDirect(Transform t, string id, bool check_visible)
+    private static Transform FindDescendant(Transform t, string id, bool check_visible)
     {
         // The queue is shared static state, so this search must not run reentrantly or from
         // several threads; it is cleared on success and drained to empty on failure, so it starts
         // empty each call.
-        var findchild_stack = s_findchild_stack;
-        findchild_stack.Enqueue(t);
-        while (findchild_stack.Count > 0)
+        var findchild_queue = s_findchild_queue;
+        findchild_queue.Enqueue(t);
+        while (findchild_queue.Count > 0)
         {
-            t = findchild_stack.Dequeue();
+            t = findchild_queue.Dequeue();
             // Transform.Find checks the direct children of t before the loop below queues them, so
             // shallower matches win over deeper ones.
             var child = t.Find(id);
@@ -450,7 +450,7 @@ public static class mygui_ext
                 // with the same name can be returned instead.
                 if (!check_visible || child.IsActive())
                 {
-                    findchild_stack.Clear();
+                    findchild_queue.Clear();
                     return child;
                 }
             }
@@ -460,7 +460,7 @@ public static class mygui_ext
                 child = t.GetChild(i);
                 if (!check_visible || child.IsActive())
                 {
-                    findchild_stack.Enqueue(child);
+                    findchild_queue.Enqueue(child);
                 }
             }
         }
@@ -583,11 +583,11 @@ public static class mygui_ext
 
 	/// <summary>
 	/// Returns the active child of list whose bounds centre lies nearest root's pivot, or null when
-	/// no child is active. The variable holds the plain distance, not its square.
+	/// no child is active.
 	/// </summary>
 	public static Transform FindCenterItem(Transform root , Transform list)
 	{
-		float DisSqrt = 0.0f;
+		float min_dist = 0.0f;
 		Transform output = null;
 		for (int i = 0; i < list.childCount; ++i)
 		{
@@ -596,10 +596,10 @@ public static class mygui_ext
 				continue;
 			Bounds rtBounds = UnityEngine.RectTransformUtility.CalculateRelativeRectTransformBounds(root, rt);
 			Vector3 rtBoundCenter = rtBounds.center;
-			if (output == null || (rtBoundCenter.magnitude < DisSqrt))
+			if (output == null || (rtBoundCenter.magnitude < min_dist))
 			{
 				output = rt;
-				DisSqrt = rtBoundCenter.magnitude;
+				min_dist = rtBoundCenter.magnitude;
 			}
 		}
 		return output;

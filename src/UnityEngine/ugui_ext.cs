@@ -162,11 +162,9 @@ namespace UnityEngine
 		/// </summary>
 		public static	bool		IsInRect(this PointerEventData data, RectTransform rt)
 		{
-			var ret	=	false;
 			var v2	=	new Vector2();
 			RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, data.position,data.pressEventCamera, out v2);
-			ret	=	rt.rect.Contains(v2);
-			return	ret;
+			return	rt.rect.Contains(v2);
 		}
 
 		/// <summary>
@@ -370,20 +368,20 @@ namespace UnityEngine
 		public static	Bounds		CalculateRelativeRectTransformBounds(Transform root, Transform child)
 		{
 			// Starting at the extremes lets the first corner set both min and max.
-			var v0	=	new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			var v1	=	new Vector3(float.MinValue, float.MinValue, float.MinValue);
+			var min	=	new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			var max	=	new Vector3(float.MinValue, float.MinValue, float.MinValue);
 			Matrix4x4 matrix = root.worldToLocalMatrix;
 			var rt	=	child as RectTransform;
 			rt.GetWorldCorners(m_Corners);
 			for (int i = 0; i < 4; i++)
 			{
 				Vector3 v = matrix.MultiplyPoint3x4(m_Corners[i]);
-				v0	=	Vector3.Min(v, v0);
-				v1	=	Vector3.Max(v, v1);
+				min	=	Vector3.Min(v, min);
+				max	=	Vector3.Max(v, max);
 			}
 			// A zero-size box at the minimum, grown to the maximum, gives the exact corner box.
-			var bounds = new Bounds(v0, Vector3.zero);
-			bounds.Encapsulate(v1);
+			var bounds = new Bounds(min, Vector3.zero);
+			bounds.Encapsulate(max);
 			return	bounds;
 		}
 

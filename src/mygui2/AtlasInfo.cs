@@ -42,12 +42,12 @@ namespace mygui2
         public void Read(BinaryReader br)
         {
             _num_tex = br.ReadInt32();
-            int num = br.ReadInt32();
-            if (_num_tex < 0 || num < 0)
-                throw new InvalidDataException(string.Format("AtlasInfo.Read, num_tex:{0}, num_sprites:{1}", _num_tex, num));
+            int num_sprites = br.ReadInt32();
+            if (_num_tex < 0 || num_sprites < 0)
+                throw new InvalidDataException(string.Format("AtlasInfo.Read, num_tex:{0}, num_sprites:{1}", _num_tex, num_sprites));
             _list.Clear();
             _map.Clear();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < num_sprites; i++)
             {
                 var si = new SpriteInfo();
                 si.name = br.ReadString();

@@ -151,8 +151,7 @@ namespace	mygui2
 					Rect rect		=	si.rect;
 					// Pivot is stored in pixels, while Sprite.Create wants it normalized. For
 					// example, (16,8) on a 32x16 rect becomes (0.5,0.5).
-					var sprite      =  Sprite.Create(tex, si.rect, new Vector2(pivot.x / rect.width, pivot.y / rect.height), ppu, 0, SpriteMeshType.FullRect, si.border);
-					return	sprite;
+					return	Sprite.Create(tex, si.rect, new Vector2(pivot.x / rect.width, pivot.y / rect.height), ppu, 0, SpriteMeshType.FullRect, si.border);
 				}
 				catch(Exception ex)
 				{
@@ -351,9 +350,7 @@ namespace	mygui2
 			// "__clear" yields null.
 			if(id == "__clear")
 				return	null;
-			var	s   	=	Lang.GetString(id);
-
-			return	s;
+			return	Lang.GetString(id);
 		}
 
 		/// <summary>
@@ -377,9 +374,9 @@ namespace	mygui2
 			go.GetComponentsInChildren<Component>(true, s_comp_list);
 			foreach(var comp in s_comp_list)
 			{
-				var data	=	comp as IResourceOwner;
-				if(data != null)
-					data.LoadResource(instance);
+				var owner	=	comp as IResourceOwner;
+				if(owner != null)
+					owner.LoadResource(instance);
 			}
 			s_comp_list.Clear();
 		}
@@ -471,7 +468,7 @@ namespace	mygui2
 
 		public Sprite GetSprite(int face_id, float time_start)
 		{
-			var fid = 0;
+			var frame = 0;
 			if(HasAnim(face_id))
 			{
 				var len = GetAnimLen(face_id);
@@ -479,17 +476,17 @@ namespace	mygui2
 					return	null;
 				// Runs at 5 frames per second. For example, at 1.3 s with length 4, frame 6 % 4
 				// gives 2.
-				fid	=	(int)((Time.time - time_start) * 5) % len;
+				frame	=	(int)((Time.time - time_start) * 5) % len;
 			}
-			var resid		=	GetSpriteId(face_id, fid);
+			var resid		=	GetSpriteId(face_id, frame);
 			return	SpriteFromId(null, resid);
 		}
 
-		private	string	GetSpriteId(int face_id, int fid)
+		private	string	GetSpriteId(int face_id, int frame)
 		{
 			// Ids are zero padded. For example, face 12, frame 3 gives "chatface/chatface-012_03".
 			if(HasAnim(face_id))
-				return	string.Format("chatface/chatface-{0:d3}_{1:d2}", face_id, fid);
+				return	string.Format("chatface/chatface-{0:d3}_{1:d2}", face_id, frame);
 			else
 				return	string.Format("common/icon-{0:d3}", face_id);
 		}

@@ -57,20 +57,20 @@ namespace    UnityEngine.UI
         {
             var list	=	new List<Sprite>();
 
-            var arr	=	new List<int>();
+            var digits	=	new List<int>();
             var len	=	0;
             // Digits come out least significant first and are read back in reverse. For example,
             // 305 is stored as 5,0,3 and loaded as 3,0,5. 0 still gives one digit, a negative
             // number none.
             while(num > 0 || (num == 0 && len == 0))
             {
-                arr.Add(num % 10);
+                digits.Add(num % 10);
                 num	/=	10;
                 len++;
             }
             for(int i = len - 1; i >= 0; i--)
             {
-                list.Add(Spark.Assets.LoadSprite(_atlas, _prefix + arr[i]));
+                list.Add(Spark.Assets.LoadSprite(_atlas, _prefix + digits[i]));
             }
             SetSpriteList(list);
         }
