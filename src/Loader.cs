@@ -23,7 +23,7 @@ public class Loader : ILoader
     public void GetBundleObj(string config, System.Action<GameObject> onLoaded)
     {
         var bundle = BundleManager.GetBundle<UIBundle2>(config, false);
-        bundle.OnLoaded += delegate (BaseBundle bundle3)
+        bundle.OnLoaded += delegate (BaseBundle loaded_bundle)
         {
             var go = bundle.BuildByName("main");
             go.name = config;
@@ -207,7 +207,7 @@ public class Loader : ILoader
             GameObject loadObj = bundle.Prefab;
             if (loadObj != null)
             {
-                retObj = GameObject.Instantiate(loadObj) as GameObject;
+                retObj = GameObject.Instantiate(loadObj);
                 retObj.SetActive(true);
             }
             return retObj;
@@ -220,8 +220,8 @@ public class Loader : ILoader
             config = "ui_" + config;
         }
 
-        var bundle2 = resource.BundleManager.GetBundle<resource.UIBundle2>(config, true);
-        var go = bundle2.BuildByName("main");
+        var ui_bundle = resource.BundleManager.GetBundle<resource.UIBundle2>(config, true);
+        var go = ui_bundle.BuildByName("main");
         go.name = config;
         go.SetActive(true);
         return go;
@@ -237,13 +237,13 @@ public class Loader : ILoader
         if (FileManager.HasFileInfo(path))
         {
             PrefabBundle bundle = resource.BundleManager.GetBundle<PrefabBundle>(path, true);
-            bundle.OnLoaded += delegate(BaseBundle bundle2)
+            bundle.OnLoaded += delegate(BaseBundle loaded_bundle)
             {
                 GameObject retObj = null;
                 GameObject loadObj = bundle.Prefab;
                 if (loadObj != null)
                 {
-                    retObj = GameObject.Instantiate(loadObj) as GameObject;
+                    retObj = GameObject.Instantiate(loadObj);
                 }
 
                 if (callback != null)
@@ -259,11 +259,11 @@ public class Loader : ILoader
                 config = "ui_" + config;
             }
 
-            resource.BundleManager.GetBundle<resource.UIBundle2>(config, delegate (resource.UIBundle2 bundle2)
+            resource.BundleManager.GetBundle<resource.UIBundle2>(config, delegate (resource.UIBundle2 ui_bundle)
             {
                 if (callback != null)
                 {
-                    var go = bundle2.BuildByName("main");
+                    var go = ui_bundle.BuildByName("main");
                     go.SetActive(true);
                     go.name = config;
                     callback(go);
