@@ -121,13 +121,13 @@ public static class App
         }
     }
 
-    internal static void FireOnApplicationPause(bool flag)
+    internal static void FireOnApplicationPause(bool pause)
     {
         try
         {
             if (OnApplicationPauseEvent != null)
             {
-                OnApplicationPauseEvent(flag);
+                OnApplicationPauseEvent(pause);
             }
         }
         catch (System.Exception ex)

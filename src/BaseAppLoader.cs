@@ -105,10 +105,10 @@ public static class BaseAppLoader
     /// Writing version "0" means the next LoadFileList sees a different version from the remote one
     /// and downloads the list again, instead of reusing a cached copy that failed to parse.
     /// </summary>
-    static void SetFileListDirty(string type)
+    static void SetFileListDirty(string dir_name)
     {
         string fname = FileList.Filename;
-        string key = type + "-" + fname;
+        string key = dir_name + "-" + fname;
         AppLoader.local_version_info.SetFlistVer(key, "0");
     }
 
@@ -238,9 +238,9 @@ public static class BaseAppLoader
         List<DownloadItem> items = new List<DownloadItem>();
         foreach (string name in names)
         {
-            DownloadItem db = DownloadManager.GetDownload(name, true);
-            db.SetCallback(on_loaded);
-            items.Add(db);
+            DownloadItem item = DownloadManager.GetDownload(name, true);
+            item.SetCallback(on_loaded);
+            items.Add(item);
         }
 
         // The callbacks are set before waiting, so items that finish during the wait still get
@@ -442,10 +442,9 @@ public static class BaseAppLoader
                 yield break;
             }
 
-            int pv2 = BaseApp.PreviewVersion;
             // PreviewVersion is read again here rather than reusing pv, because it may have
             // changed during the download.
-            flist.SetAllPv(pv2);
+            flist.SetAllPv(BaseApp.PreviewVersion);
 
             FileManager.SetFilelist(flist, true);
             CacheManager.BuildCacheList(flist.rel_pathname_map);
@@ -593,8 +592,7 @@ public static class BaseAppLoader
         // config checks.
         if (name.Contains("lua"))
         {
-            byte[] data2 = ZipUtils.Decompress2(data);
-            SparkLua.AddLua(name, data2);
+            SparkLua.AddLua(name, ZipUtils.Decompress2(data));
             return;
         }
 

@@ -170,7 +170,7 @@ public class Config : MonoBehaviour
     {
         get
         {
-            return $"share_assetbundles";
+            return "share_assetbundles";
         }
     }
 
@@ -178,7 +178,7 @@ public class Config : MonoBehaviour
     {
         get
         {
-            return $"{res_url}{"config.txt"}";
+            return $"{res_url}config.txt";
         }
     }
 

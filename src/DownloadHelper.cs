@@ -17,29 +17,29 @@ public static class DownloadHelper
     public delegate void LoadAssetBundleCallback(DownloadItem item, object param);
     
 	public delegate void WaitBundleCallback(BaseBundle bundle,object param);
-    public static void WaitBundle(BaseBundle b, WaitBundleCallback callback, object param)
+    public static void WaitBundle(BaseBundle bundle, WaitBundleCallback callback, object param)
     {
       
         // A bundle that is already done runs the callback synchronously, before this method
         // returns. Otherwise the loop polls it and calls back later.
-        if (b.IsDone)
+        if (bundle.IsDone)
         {
-            callback(b, param);
+            callback(bundle, param);
         }
         else
         {
-            Task.Run(WaitBundleLoop(b, callback, param));
+            Task.Run(WaitBundleLoop(bundle, callback, param));
         }
     }
-    static IEnumerator WaitBundleLoop(BaseBundle b, WaitBundleCallback callback, object param)
+    static IEnumerator WaitBundleLoop(BaseBundle bundle, WaitBundleCallback callback, object param)
     {
-        while (!b.IsDone)
+        while (!bundle.IsDone)
         {
             // Yielding a number waits for one step of Task.Run's loop; 100 is not a delay in
             // milliseconds.
             yield return 100;
         }
-        callback(b, param);
+        callback(bundle, param);
     }
 
     /// <summary>
@@ -151,26 +151,26 @@ public static class DownloadHelper
 
     public static float GetLoaded(List<DownloadItem> list)
     {
-        float v = 0;
+        float loaded = 0;
         for (int i = 0; i < list.Count; ++i)
         {
-            var bundle = list[i];
+            var item = list[i];
             // Sums raw loaded amounts; divide by GetTotal for a fraction, e.g. 30 of 120 gives
             // 0.25.
-            v += bundle.GetLoaded();
+            loaded += item.GetLoaded();
         }
-        return v;
+        return loaded;
     }
 
     public static float GetTotal(List<DownloadItem> list)
     {
-        float t = 0;
+        float total = 0;
         for (int i = 0; i < list.Count; ++i)
         {
-            var bundle = list[i];
-            t += bundle.GetTotal();
+            var item = list[i];
+            total += item.GetTotal();
         }
-        return t;
+        return total;
     }
 
     public static DownloadItem GetErrorItem(List<DownloadItem> list)
@@ -188,8 +188,7 @@ public static class DownloadHelper
 
     public static bool HasError(List<DownloadItem> list)
     {
-        var item = GetErrorItem(list);
-        return (item != null);
+        return GetErrorItem(list) != null;
     }
 
     public static DownloadItem FindItem(List<DownloadItem> list, string name)

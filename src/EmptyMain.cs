@@ -43,9 +43,9 @@ public abstract class EmptyMain : MonoBehaviour
         App.FireOnGUI();
     }
 
-    protected virtual void OnApplicationPause(bool flag)
+    protected virtual void OnApplicationPause(bool pause)
     {
-        App.FireOnApplicationPause(flag);
+        App.FireOnApplicationPause(pause);
     }
 
     protected virtual void OnApplicationQuit()

@@ -179,8 +179,7 @@ public static class ConfigFileUtils
             dict = TextParser.ParseUrl(text);
             if(dict != null)
             {
-                text = dict.GetString(BuilderConfig.os_name);
-                return text;
+                return dict.GetString(BuilderConfig.os_name);
             }
         }
         return null;

@@ -61,11 +61,11 @@ public class GameLoaderControl
             || cfgs.TryGetValue(cfg_key, out ver_val))
         {
             Dictionary<string, string> dict = TextParser.ParseUrl(ver_val, null);
-            string ver_str, title, desc, url2;
+            string ver_str, title, desc, url;
             dict.TryGetValue("version", out ver_str);
             dict.TryGetValue("title", out title);
             dict.TryGetValue("desc", out desc);
-            dict.TryGetValue("url", out url2);
+            dict.TryGetValue("url", out url);
             if (!string.IsNullOrEmpty(ver_str))
             {
                 VersionNum remote_version_num = new VersionNum(ver_str);
@@ -74,7 +74,7 @@ public class GameLoaderControl
                 {
                     CheckVersionError = string.Format(LocalLang.GetLang("err_version_imcompare"),
                         my, remote_version_num);
-                    ShowDownload(ver_str, url2, title, desc);
+                    ShowDownload(ver_str, url, title, desc);
 
                     yield break;
                 }
@@ -136,9 +136,9 @@ public class GameLoaderControl
         string btn_ok = LocalLang.GetLang("btn_download");
         string btn_cancel = LocalLang.GetLang("btn_exit");
         Log.LogInfo("GameLoaderControl call ShowDialog");
-        EasySDK.EasyTools.ShowDialog(true, title, desc, btn_ok, btn_cancel, (string t1) =>
+        EasySDK.EasyTools.ShowDialog(true, title, desc, btn_ok, btn_cancel, (string result) =>
         {
-            if(t1 == "ok")
+            if(result == "ok")
             {
                 Application.OpenURL(url);
                 Application.Quit ();
@@ -275,8 +275,7 @@ public class GameLoaderControl
                 try
                 {
                     bytes = ZipUtils.DecompressFast(bytes);
-                    byte[] bytes2 = ZipUtils.Decompress(bytes);
-                    df.AddData(dll_name, bytes2);
+                    df.AddData(dll_name, ZipUtils.Decompress(bytes));
                 }
                 catch (Exception)
                 {

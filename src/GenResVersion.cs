@@ -43,8 +43,8 @@ public static class GenResVersion
     }
     static void CollectFiles(string type, StringBuilder sb, string skip_prefix, string ext)
     {
-        string f1 = "*" + ext;
-        string[] fs = Directory.GetFiles(res_path + type + "/", f1, SearchOption.TopDirectoryOnly);
+        string pattern = "*" + ext;
+        string[] fs = Directory.GetFiles(res_path + type + "/", pattern, SearchOption.TopDirectoryOnly);
         HashSet<string> list = new HashSet<string>();
         foreach (string file in fs)
         {
@@ -65,11 +65,11 @@ public static class GenResVersion
 
     static void Output(string type, StringBuilder sb, HashSet<string> list)
     {
-        string[] a = new string[list.Count];
-        list.CopyTo(a);
-        Array.Sort<string>(a);
+        string[] names = new string[list.Count];
+        list.CopyTo(names);
+        Array.Sort<string>(names);
 
-        foreach (string each in a)
+        foreach (string each in names)
         {
             sb.AppendFormat("{0}: {1}\n", type, each);
         }

@@ -10,9 +10,9 @@ public static class LocalDataLoader
     /// </summary>
     public static string Load_LocalLang(bool use_extern)
     {
-        var fnames_local = BuilderConfig.GetFnameWithLang("local_lang");
-        var fname_extern = use_extern ? $"share_data/lang/{fnames_local}.txt.gz" : null;
-        var file_local = $"data/{fnames_local}";
+        var fname_local = BuilderConfig.GetFnameWithLang("local_lang");
+        var fname_extern = use_extern ? $"share_data/lang/{fname_local}.txt.gz" : null;
+        var file_local = $"data/{fname_local}";
 
         var file_local2 = "data/local_lang";
         // Any language except "cn" falls back to the "--len" file.
@@ -26,9 +26,9 @@ public static class LocalDataLoader
 
     public static string Load_WorldConfig(bool use_extern)
     {
-        string fname_extern = use_extern ? $"share_data/world_config.txt.gz" : null;
-        string file_local1 = "data/world_config";
-        return LoadFile(fname_extern, file_local1);
+        string fname_extern = use_extern ? "share_data/world_config.txt.gz" : null;
+        string file_local = "data/world_config";
+        return LoadFile(fname_extern, file_local);
     }
 
     /// <summary>

@@ -40,8 +40,7 @@ public class QualityControl
     {
         // Saved values are clamped to the range 1 to 3, for example 0 becomes 1 and 7 becomes 3.
         // show_msg is not used.
-        int quality_lv = Mathf.Clamp(value, 1, 3);
-        QualityLevel = quality_lv;
+        QualityLevel = Mathf.Clamp(value, 1, 3);
         MyPlayerPrefs.SetInt(KEY_QUALITY_LEVEL, QualityLevel);
     }
 }

@@ -8,9 +8,9 @@ public class SceneLoader : IProgress
     readonly string sceneName;      // The name of the scene we will be loading
     AsyncOperation async;       // This value stores the AsyncOperation
 
-    public SceneLoader(string sn)
+    public SceneLoader(string name)
     {
-        sceneName = sn;
+        sceneName = name;
     }
     public float GetLoaded()
     {
@@ -25,17 +25,17 @@ public class SceneLoader : IProgress
     public IEnumerator LoadScene()
     {
         loaded = 0f;
-        @async = SceneManager.LoadSceneAsync(sceneName);
+        async = SceneManager.LoadSceneAsync(sceneName);
 
         // Here, we will prevent the scene from being activated until loading reaches 0.9.
         async.allowSceneActivation = false;
 
-        while (@async.progress < 0.9f)
+        while (async.progress < 0.9f)
         {
-            loaded = @async.progress;
+            loaded = async.progress;
 
             yield return null; // We need this to prevent an infinite loop.
         }
-        @async.allowSceneActivation = true;
+        async.allowSceneActivation = true;
     }
 }
